@@ -1,0 +1,3 @@
+public class Item1312Ctrl : BasePopupPanelCtrl
+{
+}

@@ -1,0 +1,3 @@
+public class Item132Ctrl : BasePopupPanelCtrl
+{
+}

@@ -1,0 +1,3 @@
+public class Item2113Ctrl : BasePopupPanelCtrl
+{
+}

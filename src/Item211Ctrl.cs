@@ -1,0 +1,3 @@
+public class Item211Ctrl : BasePopupPanelCtrl
+{
+}

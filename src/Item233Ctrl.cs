@@ -1,0 +1,3 @@
+public class Item233Ctrl : BasePopupPanelCtrl
+{
+}

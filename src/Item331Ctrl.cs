@@ -1,0 +1,3 @@
+public class Item331Ctrl : BasePopupPanelCtrl
+{
+}

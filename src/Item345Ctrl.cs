@@ -1,0 +1,3 @@
+public class Item345Ctrl : BasePopupPanelCtrl
+{
+}

@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine.UI;
+
+public class ItemUsageManager : Singleton<ItemUsageManager> {
+    public string CurrentItemId {
+        get {
+            return GameData2.GetLuiValue();
+        }
+    }
+
+    public string LastItemId {
+        get {
+            var keys = GameData2.GetItems();
+            // Assumes at least one item has been added; an empty list makes the index -1 and
+            // throws.
+            return keys[keys.Count - 1];
+        }
+    }
+
+
+
+    public void ApplyItem(string label, int id) {
+        this.ApplyItemEffect("", label, id);
+    }
+
+    /// <summary>
+    /// itemId is used only when rawItemId is null or empty; otherwise the spaced-stripped raw id
+    /// replaces it.
+    /// </summary>
+    public void ApplyItemEffect(string itemId, string rawItemId, int value) {
+        if (!string.IsNullOrEmpty(rawItemId)) {
+            itemId = PanelUtils.StripSpaces(rawItemId);
+        }
+        // The "$bv" marker means the item id comes from the numeric value, so value 12 becomes
+        // item "12".
+        if (itemId == "$bv") {
+            itemId = this.ValueToItemId(value);
+        }
+        ItemCOData itemCOData;
+        // Unknown ids are dropped silently, so an item missing from config is never added to the
+        // data.
+        if (!Singleton<ConfigRepository>.Instance.TryGetItem(itemId, out itemCOData)) {
+            return;
+        }
+        int itemType = itemCOData.ItemType;
+        if (itemType == cw.bkb(ci.Usable)) {
+            Singleton<PanelManager>.Instance.GetPanelOf<ItemPanelCtrl>(PanelLayer.Message).ShowItem(itemCOData, false);
+        }
+        else if (itemType == cw.bkb(ci.Clue)) {
+            Singleton<PanelManager>.Instance.GetPanelOf<CluePanelCtrl>(PanelLayer.Message).bkk(itemCOData, false);
+        }
+        // The item is recorded after its panel is shown, and for every type, not only usable or
+        // clue items.
+        GameData2.AddItem(itemId);
+    }
+
+    public bool UseItem(Button button, ResponseCOData response, string param) {
+        string[] neededItems = response.NeededItem;
+        bool destroyNeededItem = response.DestroyNeededItem;
+        string tipText = response.TipText;
+        string tipUnusable = response.TipUnusable;
+        string tipUsed = response.TipUsed;
+        string itemUsedSe = response.ItemUsedSe;
+        // A non-empty param overrides the response fields and must have four ';' parts, the third
+        // holding three ','-separated tips. Example: "a,b;true;t1,t2,t3;se". Fewer parts throw.
+        if (!string.IsNullOrEmpty(param)) {
+            string[] array = PanelUtils.StripSpaces(param).Split(';');
+            neededItems = array[0].Split(',');
+            destroyNeededItem = bool.Parse(array[1].Trim());
+            string[] array2 = array[2].Split(',');
+            tipText = array2[0].Trim();
+            tipUnusable = array2[1].Trim();
+            tipUsed = array2[2].Trim();
+            itemUsedSe = array[3];
+        }
+        // Config entries may carry spaces around ids, so they are trimmed before matching the
+        // selected item name.
+        this.TrimAll(neededItems);
+        ItemPanelCtrl itemPanelCtrl = Singleton<PanelManager>.Instance.GetPanelOf<ItemPanelCtrl>(PanelLayer.Message);
+        string selectedItem = itemPanelCtrl.GetSelectedItemName();
+        TipPanelCtrl tipPanelCtrl = Singleton<PanelManager>.Instance.GetPanelOf<TipPanelCtrl>(PanelLayer.Message);
+        // With nothing selected the general tip is shown and nothing is consumed.
+        if (string.IsNullOrEmpty(selectedItem)) {
+            tipPanelCtrl.bmv(tipText);
+            return false;
+        }
+        if (!this.ContainsItem(neededItems, selectedItem)) {
+            tipPanelCtrl.bmv(tipUnusable);
+            return false;
+        }
+        ItemCOData itemCOData;
+        // The lookup result is not checked; a selected name absent from config leaves itemCOData
+        // null and the next lines throw.
+        Singleton<ConfigRepository>.Instance.TryGetItem(selectedItem, out itemCOData);
+        // The count key is panel name and button name joined by an underscore, the same form
+        // SimplePuzzleHandler reads back.
+        string countKey        = PanelUtils.JoinWithUnderscore(response.PanelName, button.name);
+        int       itemValue    = itemCOData.ItemValue;
+        Singleton<ButtonActions>.Instance.SetItemCount(countKey, itemValue);
+        GameData2.SetLuiValue(selectedItem);
+        if (destroyNeededItem) {
+            itemPanelCtrl.ResetSelectedItem();
+        }
+        // Each successful use on this button raises its counter; once it reaches the number of
+        // needed items the entry is removed, so the count starts again from zero.
+        int       usingCount   = GetUsingCount(button);
+        usingCounts[button]    = ++usingCount;
+        if (usingCount >= neededItems.Length) {
+            usingCounts.Remove(button);
+        }
+        Singleton<AudioManager>.Instance.lq(itemUsedSe, null);
+        tipPanelCtrl.bmv(tipUsed);
+        return true;
+    }
+
+    /// <summary>
+    /// Trims in place, so the response's own array is changed when no param is given.
+    /// </summary>
+    private void TrimAll(string[] array) {
+        for (int i = 0; i < array.Length; i++) {
+            array[i] = array[i].Trim();
+        }
+    }
+
+    /// <summary>
+    /// Reading also creates a zero entry, so every button seen keeps a slot until its uses are
+    /// complete.
+    /// </summary>
+    private int GetUsingCount(Button button) {
+        int num;
+        if (!usingCounts.TryGetValue(button, out num)) {
+            usingCounts[button] = 0;
+            num = 0;
+        }
+        return num;
+    }
+
+    private bool ContainsItem(string[] array, string itemId) {
+        string[] array2 = array;
+        for (int i = 0; i < array2.Length; i++) {
+            string text = array2[i];
+            if (text == itemId) {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Item ids for value-based items are the plain decimal text of the value.
+    /// </summary>
+    private string ValueToItemId(int value) {
+        return value.ToString();
+    }
+
+    private Dictionary<Button, int> usingCounts = new Dictionary<Button, int>();
+}

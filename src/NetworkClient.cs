@@ -1,0 +1,290 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Sockets;
+using UnityEngine;
+
+internal class ReceiveArgs
+{
+}
+
+public partial class NetworkClient : Singleton<NetworkClient>
+{
+    
+    public enum ServerRole : int
+    {
+        /// <summary>
+        /// 连接网关
+        /// </summary>
+        Gate=0,
+        /// <summary>
+        /// 连接游戏账号
+        /// </summary>
+        Account=1,
+    }
+    // 服务器的地址
+    private string mGameServerAddress = "127.0.0.1";
+    /// <summary>
+    /// 服务器端口号
+    /// </summary>
+    private int mGameServerPort = 6699;
+    
+    
+    // 客户端
+    private TcpClient mClient;
+    // 正在连接中的客户端
+    private TcpClient mAsyncClient;
+    // 连接的服务器类型
+    private ServerRole mState;
+    //连接超时
+    private bool isConnectTimeOut = false;
+    private int mAsyncClientTestNum;
+    private int mAsyncClientExpire;
+    private float mAsyncClientExpireTime;
+    // 断线重连次数
+    private int mReconnectTimes;
+    // 已经接收的字节数
+    public int receivedBytes;
+    // 接受字节的缓冲区
+    public byte[] receiveBuffer = new byte[1024 * 1024 * 2];
+    // 等待接收的轮询次数
+    private int mLocalBytesPos;
+    // 接收超时的时间点
+    private float localConnectedDelayTime = 0.0f;
+    // 接收超时的时长
+    private float receiveTimeout;
+    // 重新连接的延迟
+    private float reconnectedDelayTime;
+    // 是否允许连接
+    public bool isEnabled;
+    // 是否暂停接收
+    public bool isPaused;
+    private IAsyncResult mConnectResult;
+    private IAsyncResult mReceiveResult;
+    public MemoryStream pendingStream = new MemoryStream();
+    public List<int> packetIds=new List<int>();
+    public List<MemoryStream> unusedStreams=new List<MemoryStream>();
+    public List<MemoryStream> streamPool=new List<MemoryStream>();
+
+    #region API
+
+    /// <summary>
+    /// 开启网络系统
+    /// </summary>
+    /// <param name="ip"></param>
+    /// <param name="port"></param>
+    /// <param name="connectState"></param>
+    /// <param name="isReconnect"></param>
+    public void Init(string ip, int port, ServerRole connectState, bool isReconnect = false)
+    {
+
+        mReconnectTimes = 0;
+        isEnabled = true;
+        receivedBytes = 0;
+       
+    }
+
+    /// <summary>
+    /// 检测网络是否可连接
+    /// </summary>
+    public void TryConnect()
+    {
+        if (!isEnabled)
+        {
+            return;
+        }
+
+        if (reconnectedDelayTime > Time.time)
+        {
+            return;
+        }
+
+        if (mClient != null)
+        {
+            return;
+        }
+
+        if (mAsyncClient != null)
+        {
+            return;
+        }
+        
+        try
+        {
+            mAsyncClient = new TcpClient();
+            mConnectResult = mAsyncClient.BeginConnect(mGameServerAddress, mGameServerPort, null, mAsyncClient);
+            mAsyncClientTestNum = 0;
+            mAsyncClientExpireTime = Time.time + 2;
+        }
+        catch (Exception e)
+        {
+            throw;
+        }
+       
+    }
+
+    public void Close()
+    {
+    } 
+
+    #endregion
+    
+    #region Implements
+
+    private void Update()
+    {
+        if (mClient != null)
+        {
+            if (isPaused)
+            {
+                return;
+            }
+            
+            HandlePing();
+            if (mReceiveResult != null)
+            {
+                if (mLocalBytesPos > 200 && Time.time > localConnectedDelayTime)
+                {
+                    Close();
+                    return;
+                }
+        
+                mLocalBytesPos++;
+                
+                if (mReceiveResult.IsCompleted)
+                {
+                    try
+                    {
+                        var readNum = mClient.GetStream().EndRead(mReceiveResult);
+                        receivedBytes += readNum;
+                        if (readNum == 0)
+                        {
+                            Close();
+                            return;
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        Close();
+                        throw;
+                    }
+                    ReceiveCallBack(null,null);
+                    
+                    if (mClient != null)
+                    {
+                        try
+                        {
+                            mReceiveResult = mClient.GetStream().BeginRead(receiveBuffer, receivedBytes,
+                                receiveBuffer.Length - receivedBytes, null, null);
+                            localConnectedDelayTime = Time.time + receiveTimeout;
+                            mLocalBytesPos = 0;
+                        }
+                        catch (Exception e)
+                        {
+                            Close();
+                            throw;
+                        }
+                    }
+
+                }
+            }
+        }
+        else if(mAsyncClient != null)
+        {
+            if (mAsyncClientTestNum > 200 && Time.time > mAsyncClientExpireTime)
+            {
+                mClient = mAsyncClient;
+                mAsyncClient = null;
+                mConnectResult = null;
+                return;
+            }
+            
+            mAsyncClientTestNum++;
+            if (mConnectResult.IsCompleted)
+            {
+                mClient = mAsyncClient;
+                mAsyncClient = null;
+                mConnectResult = null;
+                if (!mClient.Connected)
+                {
+                    return;
+                }
+
+                try
+                {
+                    mClient.NoDelay = true;
+                    mClient.Client.SetSocketOption(SocketOptionLevel.Socket,SocketOptionName.SendTimeout,2000);
+                    mClient.Client.SetSocketOption(SocketOptionLevel.Socket,SocketOptionName.ReceiveTimeout,2000);
+                    mClient.Client.SetSocketOption(SocketOptionLevel.Socket,SocketOptionName.KeepAlive,true);
+                    mReceiveResult = mClient.GetStream().BeginRead(receiveBuffer, 0, receiveBuffer.Length, null, null);
+                    localConnectedDelayTime = Time.time + receiveTimeout;
+                    mLocalBytesPos = 0;
+                    ConnectCallBack(mClient,null);
+                }
+                catch (Exception e)
+                {
+                    Close();
+                    throw;
+                }
+            }
+        }
+        else
+        {
+            TryConnect();
+        }
+    }
+
+    private void ReceiveCallBack(object objState, ReceiveArgs args)
+    {
+        int upos = 0;
+        
+        while ((receivedBytes - upos) >= 8)//包头长度为8字节
+        {
+            //包长度
+            int len = BitConverter.ToInt32(receiveBuffer, upos);
+            
+            //包id
+            int pkId = BitConverter.ToInt32(receiveBuffer, upos+4);
+            if (len < 8)
+            {
+                Close();
+                return;
+            }
+            if (len>receiveBuffer.Length||len>receivedBytes-upos)
+            {
+                break;
+            }
+            
+            //申请流对象
+            MemoryStream stream=null;
+            if (streamPool.Count > 0)
+            {
+                stream = streamPool[0];
+                stream.SetLength(0);
+                stream.Position = 0;
+                streamPool.RemoveAt(0);
+            }
+            else {
+                stream = new MemoryStream();
+            }
+            //写包体内容
+            stream.Write(receiveBuffer,upos+8,len-8);
+            stream.Position = 0;
+            
+            //放到等待队列
+            upos += len;
+            //包的先后顺序
+            packetIds.Add(pkId);
+            streamPool.Add(stream);
+        }
+
+        //移除已经解析的数据
+        if (upos > 0)
+        {
+            Buffer.BlockCopy(receiveBuffer, upos, receiveBuffer, 0, receivedBytes - upos);
+            receivedBytes -= upos;
+        }
+    }
+    
+    #endregion
+}

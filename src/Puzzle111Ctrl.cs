@@ -1,0 +1,3 @@
+public class Puzzle111Ctrl : BasePzlPanelCtrl
+{
+}

@@ -1,0 +1,3 @@
+public class Puzzle114Ctrl : BasePzlPanelCtrl
+{
+}

@@ -1,0 +1,3 @@
+public class Puzzle218Ctrl : BasePzlPanelCtrl
+{
+}

@@ -1,0 +1,3 @@
+public class Puzzle311Ctrl : BasePzlPanelCtrl
+{
+}

@@ -1,0 +1,3 @@
+public class Puzzle414Ctrl : BasePzlPanelCtrl
+{
+}

@@ -1,0 +1,286 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using DG.Tweening;
+using UnityEngine.UI;
+
+public class PuzzleManager : Singleton<PuzzleManager> {
+    public Button FirstSelected {
+        get {
+            return this.firstSelected;
+        }
+    
+        set {
+            this.firstSelected = value;
+        }
+    }
+
+    public Button SecondSelected {
+        get {
+            return this.secondSelected;
+        }
+    
+        set {
+            this.secondSelected = value;
+        }
+    }
+
+    public string InputSequence {
+        get {
+            return this.inputSequence;
+        }
+    
+        set {
+            this.inputSequence = value;
+        }
+    }
+
+    /// <summary>
+    /// The click sound plays and ClickCount rises before dispatch, so handlers see the count
+    /// including this click. Unknown puzzle types do nothing further.
+    /// </summary>
+    public void OnClick(Button button, BasePzlPanelCtrl panel, PuzzleBtnCOData btnData) {
+        string puzzleId = btnData.PuzzleId;
+        PuzzleCOData puzzleCOData;
+        if (!Singleton<ConfigRepository>.Instance.TryGetPuzzle(puzzleId, out puzzleCOData)) {
+            return;
+        }
+        Singleton<AudioManager>.Instance.lq(btnData.BtnSe, null);
+        btnData.ClickCount++;
+        string puzzleType = puzzleCOData.PuzzleType;
+        if (puzzleType == "101") {
+            Singleton<ChainPuzzleHandler>.Instance.HandleChainClick(button, panel, puzzleCOData, btnData);
+            return;
+        }
+        if (puzzleType == "102") {
+            Singleton<SwapPuzzleHandler>.Instance.HandleSwapClick(button, panel, puzzleCOData, btnData);
+            return;
+        }
+        if (puzzleType == "103") {
+            Singleton<SpinPuzzleHandler>.Instance.HandleSpinClick(button, panel, puzzleCOData, btnData);
+            return;
+        }
+        if (puzzleType == "103-2") {
+            Singleton<RotatePuzzleHandler>.Instance.HandleRotateClick(button, panel, puzzleCOData, btnData);
+            return;
+        }
+        if (puzzleType == "104") {
+            Singleton<SimplePuzzleHandler>.Instance.HandleSimpleClick(button, panel, puzzleCOData, btnData);
+            return;
+        }
+        if (puzzleType == "201") {
+            Singleton<CodePuzzleHandler>.Instance.HandleCodeClick(button, panel, puzzleCOData, btnData);
+            return;
+        }
+        if (puzzleType == "202") {
+            Singleton<cs>.Instance.biy(button, panel, puzzleCOData, btnData);
+            return;
+        }
+        if (puzzleType == "203") {
+            Singleton<ct>.Instance.bjd(button, panel, puzzleCOData, btnData);
+            return;
+        }
+    }
+
+    /// <summary>
+    /// Adds 1 to a missing key instead of throwing, so the first call stores 1.
+    /// </summary>
+    private void IncrementCounter(string data) {
+        if (!this.counters.ContainsKey(data)) {
+            this.counters[data] = 1;
+            return;
+        }
+        this.counters[data] = this.counters[data] + 1;
+    }
+
+    /// <summary>
+    /// Throws for a key that was never incremented.
+    /// </summary>
+    private int GetCounter(string data) {
+        return this.counters[data];
+    }
+
+    public void SetState(string key, int value) {
+        this.states[key] = value;
+    }
+
+    /// <summary>
+    /// Missing keys are stored with the default, so later GetState calls on the same key do not
+    /// throw.
+    /// </summary>
+    public int GetOrInitState(string key, int defVal) {
+        int num;
+        if (!this.states.TryGetValue(key, out num)) {
+            this.states[key] = defVal;
+            num = defVal;
+        }
+        return num;
+    }
+
+    /// <summary>
+    /// Throws if the key was never set; use GetOrInitState when the button may not have been
+    /// touched.
+    /// </summary>
+    public int GetState(string key) {
+        return this.states[key];
+    }
+
+    public void StoreState(string key, int value) {
+        this.states[key] = value;
+    }
+
+    /// <summary>
+    /// Runs the success path: tip and sound, optional close, then the behavior for this phase.
+    /// Phase is 1-based, so phase 1 uses the first '|' part.
+    /// </summary>
+    public void ProcessPhaseWithCheck(int phase, Button button, BasePzlPanelCtrl panel, PuzzleCOData puzzle) {
+        this.ShowTip(puzzle.RightTip, puzzle.RightSound);
+        if (!puzzle.KeepOpen) {
+            panel.CloseBase();
+        }
+        string puzzleId = puzzle.Id;
+        string[] array = puzzle.RightBehaviors.Split('|');
+        // When the behavior count differs from PhaseNum nothing more runs, so the phase does not
+        // advance and the puzzle is not marked solved, though the tip has already shown.
+        if (puzzle.PhaseNum != array.Length) {
+            return;
+        }
+        string behavior = array[phase - 1];
+        Singleton<MonoLizer>.Instance.ng(this.PlayPhaseRoutine(button, panel, behavior));
+        // Only the last phase finishes the puzzle; earlier phases only move CurrPhase on.
+        if (phase < puzzle.PhaseNum) {
+            puzzle.CurrPhase++;
+            return;
+        }
+        cu.bjy(panel, puzzle);
+        GameData2.AddSolvedPuzzle(puzzleId);
+    }
+
+
+    /// <summary>
+    /// Failure path; an empty WrongBehavior still shows the wrong tip and sound but never advances
+    /// the phase.
+    /// </summary>
+    public void ProcessPhase(int phase, Button button, BasePzlPanelCtrl panel, PuzzleCOData puzzle) {
+        this.ShowTip(puzzle.WrongTip, puzzle.WrongSound);
+        if (string.IsNullOrEmpty(puzzle.WrongBehavior)) {
+            return;
+        }
+        string[] array = puzzle.WrongBehavior.Split('|');
+        if (puzzle.PhaseNum != array.Length) {
+            return;
+        }
+        string behavior = array[phase - 1];
+        Singleton<MonoLizer>.Instance.ng(this.PlayPhaseRoutine(button, panel, behavior));
+        if (phase < puzzle.PhaseNum) {
+            puzzle.CurrPhase++;
+        }
+    }
+
+    /// <summary>
+    /// The answer and tip arguments are not used; a puzzle counts as solved only when every
+    /// button's state equals its RightValue, with untouched buttons taken at InitValue.
+    /// </summary>
+    public bool AreAllBtnsMatched(string puzzleId, string answer, string wrongTip, string wrongSound) {
+        List<PuzzleBtnCOData> list;
+        Singleton<ConfigRepository>.Instance.GetPuzzleButtonsByPuzzle(puzzleId, out list);
+        foreach (PuzzleBtnCOData current in list) {
+            string key = PanelUtils.JoinWithUnderscore(current.PanelName, current.BtnName);
+            int num = this.GetOrInitState(key, current.InitValue);
+            int rightValue = current.RightValue;
+            if (num != rightValue) {
+                return false;
+            }
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// The sound waits one frame after the tip is shown.
+    /// </summary>
+    public void ShowTip(string msg_, string argText_) {
+        Singleton<PanelManager>.Instance.GetPanelOf<TipPanelCtrl>(PanelLayer.Message).bmv(msg_);
+        Singleton<MonoLizer>.Instance.ng(this.PlaySoundNextFrame(argText_));
+    }
+
+    private IEnumerator PlaySoundNextFrame(string text) {
+        yield return null;
+        Singleton<AudioManager>.Instance.lq(text, null);
+    }
+
+    public void ResetInputSequence() {
+        this.InputSequence = "";
+    }
+
+    /// <summary>
+    /// Steps are split on '-', unless the text holds '+', in which case '+' alone separates them,
+    /// so the two separators cannot be mixed. Flag 2 is set for the whole run and cleared only when
+    /// every step has finished.
+    /// </summary>
+    public IEnumerator PlayPhaseRoutine(Button button, ProjBasePanelCtrl panel, string behavior) {
+        string[] strings = behavior.Split(new Char[]{'-'});
+        if (behavior.Contains('+'.ToString())) {
+            strings = behavior.Split(new Char[]{'+'});
+        }
+        FlagState.SetFlags(2);
+        for (int i = 0; i < strings.Length; i++) {
+            string arg = strings[i];
+            yield return Singleton<ButtonActions>.Instance.ExecuteSingleActionRoutine(button, panel, arg);
+        }
+        FlagState.Clear(2);
+    }
+
+    public IPuzzleHandler GetPuzzleHandler(string action_) {
+        IPuzzleHandler result = null;
+        if (action_ == "101") {
+            result = Singleton<ChainPuzzleHandler>.Instance;
+        }
+        else if (action_ == "102") {
+            result = Singleton<SwapPuzzleHandler>.Instance;
+        }
+        else if (action_ == "103") {
+            result = Singleton<SpinPuzzleHandler>.Instance;
+        }
+        else if (action_ == "104") {
+            result = Singleton<SimplePuzzleHandler>.Instance;
+        }
+        else if (action_ == "103-2") {
+            result = Singleton<RotatePuzzleHandler>.Instance;
+        }
+        else if (action_ == "201") {
+            result = Singleton<CodePuzzleHandler>.Instance;
+        }
+        else if (action_ == "202") {
+            result = Singleton<cs>.Instance;
+        }
+        else if (action_ == "203") {
+            result = Singleton<ct>.Instance;
+        }
+        return result;
+    }
+
+
+    /// <summary>
+    /// Runs the success behavior of the last phase directly, with no button, bypassing any answer
+    /// check.
+    /// </summary>
+    public void ProcessPuzzleById(string id_, BasePzlPanelCtrl panel) {
+        PuzzleCOData puzzleCOData;
+        if (!Singleton<ConfigRepository>.Instance.TryGetPuzzle(id_, out puzzleCOData)) {
+            return;
+        }
+        this.ProcessPhaseWithCheck(puzzleCOData.PhaseNum, null, panel, puzzleCOData);
+    }
+
+
+    private Dictionary<string, int> states = new Dictionary<string, int>();
+
+    private Dictionary<string, int> counters = new Dictionary<string, int>();
+
+    private Button firstSelected;
+
+    private Button secondSelected;
+
+    private string inputSequence;
+}

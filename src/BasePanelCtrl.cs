@@ -129,7 +129,7 @@ public class BasePanelCtrl : MonoBehaviour
     /// </summary>
     protected void OpenPanel()
     {
-        UiUtil.ky(gameObject, "tip");
+        UiUtil.ShowChilds(gameObject, "tip");
         IsOpen = true;
     }
 
@@ -138,7 +138,7 @@ public class BasePanelCtrl : MonoBehaviour
     /// </summary>
     protected void HidePanel()
     {
-        UiUtil.kx(gameObject, "tip");
+        UiUtil.HideChilds(gameObject, "tip");
         IsOpen = false;
     }
 
@@ -188,7 +188,7 @@ public class BasePanelCtrl : MonoBehaviour
     {
         const string path = "Prefabs/UI/InterceptMask";
         InterceptMask =
-            ResourceLoader.Instance.nm(path)
+            ResourceLoader.Instance.GetClonePrefab(path)
                 .GetComponent<Button>();
         InterceptMask.onClick.AddListener(() => InterceptMask.GetComponentInParent<ProjBasePanelCtrl>().OnInterceptClicked());
     }
@@ -338,7 +338,7 @@ public class BasePanelCtrl : MonoBehaviour
         {
             return;
         }
-        UiUtil.lc(FadeMask, 1);
+        UiUtil.SetAlpha(FadeMask, 1);
         FadeMask.DOFade(0, fadeDuration).SetEase(Ease.Linear);
     }
 
@@ -388,7 +388,7 @@ public class BasePanelCtrl : MonoBehaviour
         {
             return;
         }
-        UiUtil.lc(FadeMask, 0);
+        UiUtil.SetAlpha(FadeMask, 0);
         FadeMask.DOFade(1, fadeDuration).SetEase(Ease.Linear);
     }
     
@@ -458,7 +458,7 @@ public class BasePanelCtrl : MonoBehaviour
     /// <returns></returns>
     public virtual GameObject InstantiatePanel(string path, Transform parent)
     {
-        GameObject go = ResourceLoader.Instance.nm(path);
+        GameObject go = ResourceLoader.Instance.GetClonePrefab(path);
         if (!go)
         {
             return null;

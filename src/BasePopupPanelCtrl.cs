@@ -34,8 +34,8 @@ public class BasePopupPanelCtrl : ProjBasePanelCtrl
         // 从配置中读取提示信息
         if (currItemC0 != null)
         {
-            tipInfo = currItemC0.tip.Trim();
-            bgVangeName = currItemC0.bg;
+            tipInfo = currItemC0.TipInfo.Trim();
+            bgVangeName = currItemC0.AnimObject;
         }
 
         // 默认的关闭操作

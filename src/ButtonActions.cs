@@ -586,7 +586,7 @@ public class ButtonActions : Singleton<ButtonActions>
         for (int i = 0; i < transforms.Length; i++)
         {
             string tmpName = pressName[i].Trim();
-            transforms[i] = parent.GetItem<Transform>(tmpName);
+            transforms[i] = parent.FindCached<Transform>(tmpName);
         }
 
         return transforms;
@@ -670,7 +670,7 @@ public class ButtonActions : Singleton<ButtonActions>
                 if (!aniCpn.clip)
                 {
                     string key = animationName[i].Trim();
-                    aniCpn.clip = ResourceLoader.Instance.GetRes<AnimationClip>(key);
+                    aniCpn.clip = ResourceLoader.Instance.GetOriginalAsset<AnimationClip>(key);
                     if (!aniCpn.clip)
                         continue;
                 }
@@ -875,7 +875,7 @@ public class ButtonActions : Singleton<ButtonActions>
             PanelUtils.ResolveTarget(parent, button, prefixNames[i].Trim(), out ProjBasePanelCtrl basePanel, out Transform obj);
             string imgName = imageNames[i].Trim();
 
-            obj.GetComponent<Image>().sprite = ResourceLoader.Instance.GetRes<Sprite>(imgName);
+            obj.GetComponent<Image>().sprite = ResourceLoader.Instance.GetOriginalAsset<Sprite>(imgName);
             GameData2.SetChangedObj(basePanel.name, obj.name, "4-" + imgName);
         }
     }

@@ -29,11 +29,11 @@ public class ChainPuzzleHandler : Singleton<ChainPuzzleHandler>, IPuzzleHandler 
         }
         string loopType = btnData.ValueLoopType;
         // When no next value is found the click changes nothing and no check runs.
-        if (!cu.bjn(tempVal, value, ref num2, ref num, loopType, ref btnData.IsBackward, btnData.ClickCount)) {
+        if (!PuzzleUtil.TryGetNextValue(tempVal, value, ref num2, ref num, loopType, ref btnData.IsBackward, btnData.ClickCount)) {
             return;
         }
         this.puzzleManager.SetState(key, num2);
-        cu.bjm(button, num, value2, value3);
+        PuzzleUtil.SetButtonSprite(button, num, value2, value3);
         // With ManualCheck set, solving waits for an explicit AdvancePhase call.
         if (!manualCheck) {
             this.AdvancePhase(phase, button, panel, puzzle);

@@ -44,11 +44,11 @@ public class ItemUsageManager : Singleton<ItemUsageManager> {
             return;
         }
         int itemType = itemCOData.ItemType;
-        if (itemType == cw.bkb(ci.Usable)) {
+        if (itemType == ItemConfigType.Usable.GetHashCode()) {
             Singleton<PanelManager>.Instance.GetPanelOf<ItemPanelCtrl>(PanelLayer.Message).ShowItem(itemCOData, false);
         }
-        else if (itemType == cw.bkb(ci.Clue)) {
-            Singleton<PanelManager>.Instance.GetPanelOf<CluePanelCtrl>(PanelLayer.Message).bkk(itemCOData, false);
+        else if (itemType == ItemConfigType.Clue.GetHashCode()) {
+            Singleton<PanelManager>.Instance.GetPanelOf<CluePanelCtrl>(PanelLayer.Message).ShowItem(itemCOData, false);
         }
         // The item is recorded after its panel is shown, and for every type, not only usable or
         // clue items.
@@ -82,11 +82,11 @@ public class ItemUsageManager : Singleton<ItemUsageManager> {
         TipPanelCtrl tipPanelCtrl = Singleton<PanelManager>.Instance.GetPanelOf<TipPanelCtrl>(PanelLayer.Message);
         // With nothing selected the general tip is shown and nothing is consumed.
         if (string.IsNullOrEmpty(selectedItem)) {
-            tipPanelCtrl.bmv(tipText);
+            tipPanelCtrl.ShowTip(tipText);
             return false;
         }
         if (!this.ContainsItem(neededItems, selectedItem)) {
-            tipPanelCtrl.bmv(tipUnusable);
+            tipPanelCtrl.ShowTip(tipUnusable);
             return false;
         }
         ItemCOData itemCOData;
@@ -109,8 +109,8 @@ public class ItemUsageManager : Singleton<ItemUsageManager> {
         if (usingCount >= neededItems.Length) {
             usingCounts.Remove(button);
         }
-        Singleton<AudioManager>.Instance.lq(itemUsedSe, null);
-        tipPanelCtrl.bmv(tipUsed);
+        Singleton<AudioManager>.Instance.PlaySe(itemUsedSe, null);
+        tipPanelCtrl.ShowTip(tipUsed);
         return true;
     }
 

@@ -287,4 +287,38 @@ public partial class NetworkClient : Singleton<NetworkClient>
     }
     
     #endregion
+
+    // 下次心跳的时间点
+    private float mNextPingTime;
+
+    /// <summary>
+    /// 心跳：连接中每隔几秒发送只有包头的包（长度8，id 0）
+    /// </summary>
+    private void HandlePing()
+    {
+        if (Time.time < mNextPingTime)
+        {
+            return;
+        }
+        mNextPingTime = Time.time + 3;
+        byte[] ping = new byte[8];
+        BitConverter.GetBytes(8).CopyTo(ping, 0);
+        try
+        {
+            mClient.GetStream().Write(ping, 0, ping.Length);
+        }
+        catch (Exception)
+        {
+            Close();
+        }
+    }
+
+    /// <summary>
+    /// 连接成功
+    /// </summary>
+    private void ConnectCallBack(TcpClient client, object state)
+    {
+        mReconnectTimes = 0;
+        Debug.Log("connected to " + mGameServerAddress + ":" + mGameServerPort);
+    }
 }

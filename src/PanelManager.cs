@@ -64,6 +64,7 @@ public class PanelManager : Singleton<PanelManager>
         uiLayerDic.Add(PanelLayer.Popup, UIRoot.Find(PanelLayer.Popup.ToString()));
         uiLayerDic.Add(PanelLayer.System, UIRoot.Find(PanelLayer.System.ToString()));
         uiLayerDic.Add(PanelLayer.Message, UIRoot.Find(PanelLayer.Message.ToString()));
+        uiLayerDic.Add(PanelLayer.Normal, UIRoot.Find(PanelLayer.Normal.ToString()));
     }
 
     /// <summary>
@@ -161,7 +162,7 @@ public class PanelManager : Singleton<PanelManager>
     /// <returns></returns>
     public GameObject InstantiateUnder(string uiPath, Transform parent)
     {
-        GameObject go = ResourceLoader.Instance.nm(uiPath);
+        GameObject go = ResourceLoader.Instance.GetClonePrefab(uiPath);
         if (go != null)
         {
             go.transform.SetParent(parent, false);
@@ -187,7 +188,7 @@ public class PanelManager : Singleton<PanelManager>
     /// <param name="uiLayer"></param>
     public void ClearLayer(PanelLayer uiLayer)
     {
-        UiUtil.ku(uiLayerDic[uiLayer]);
+        UiUtil.ClearChilds(uiLayerDic[uiLayer]);
     }
 
     /// <summary>

@@ -23,13 +23,13 @@ public class PanelUtils
 
         if (!path.Contains("."))
         {
-            target = targetPanelCtrl.Query<Transform>(path);
+            target = targetPanelCtrl.FindCached<Transform>(path);
         }
         else
         {
             var paths = path.Split('.');
             targetPanelCtrl = Singleton<PanelManager>.Instance.GetPanel(paths[0], PanelLayer.Message);
-            target = targetPanelCtrl.Query<Transform>(paths[1]);
+            target = targetPanelCtrl.FindCached<Transform>(paths[1]);
         }
     }
 

@@ -43,7 +43,7 @@ public class PopupBase
     protected void Load(string path)
     {
         panelObject = PanelManager.Instance.LoadPanel(path, PanelLayer.Normal);
-        Button btnClose = UiUtil.kv<Button>(panelObject, "btnClose");
+        Button btnClose = panelObject.GetComponent<Button>("btnClose");
         if (btnClose)
         {
             btnClose.onClick.AddListener(OnCloseClicked);

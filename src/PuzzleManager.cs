@@ -46,7 +46,7 @@ public class PuzzleManager : Singleton<PuzzleManager> {
         if (!Singleton<ConfigRepository>.Instance.TryGetPuzzle(puzzleId, out puzzleCOData)) {
             return;
         }
-        Singleton<AudioManager>.Instance.lq(btnData.BtnSe, null);
+        Singleton<AudioManager>.Instance.PlaySe(btnData.BtnSe, null);
         btnData.ClickCount++;
         string puzzleType = puzzleCOData.PuzzleType;
         if (puzzleType == "101") {
@@ -74,11 +74,11 @@ public class PuzzleManager : Singleton<PuzzleManager> {
             return;
         }
         if (puzzleType == "202") {
-            Singleton<cs>.Instance.biy(button, panel, puzzleCOData, btnData);
+            Singleton<OrderPuzzleHandler>.Instance.HandleOrderClick(button, panel, puzzleCOData, btnData);
             return;
         }
         if (puzzleType == "203") {
-            Singleton<ct>.Instance.bjd(button, panel, puzzleCOData, btnData);
+            Singleton<GridPuzzleHandler>.Instance.HandleGridClick(button, panel, puzzleCOData, btnData);
             return;
         }
     }
@@ -147,13 +147,13 @@ public class PuzzleManager : Singleton<PuzzleManager> {
             return;
         }
         string behavior = array[phase - 1];
-        Singleton<MonoLizer>.Instance.ng(this.PlayPhaseRoutine(button, panel, behavior));
+        Singleton<MonoLizer>.Instance.StartRoutine(this.PlayPhaseRoutine(button, panel, behavior));
         // Only the last phase finishes the puzzle; earlier phases only move CurrPhase on.
         if (phase < puzzle.PhaseNum) {
             puzzle.CurrPhase++;
             return;
         }
-        cu.bjy(panel, puzzle);
+        PuzzleUtil.InitPzlStepButton(panel, puzzle.Id);
         GameData2.AddSolvedPuzzle(puzzleId);
     }
 
@@ -172,7 +172,7 @@ public class PuzzleManager : Singleton<PuzzleManager> {
             return;
         }
         string behavior = array[phase - 1];
-        Singleton<MonoLizer>.Instance.ng(this.PlayPhaseRoutine(button, panel, behavior));
+        Singleton<MonoLizer>.Instance.StartRoutine(this.PlayPhaseRoutine(button, panel, behavior));
         if (phase < puzzle.PhaseNum) {
             puzzle.CurrPhase++;
         }
@@ -200,13 +200,13 @@ public class PuzzleManager : Singleton<PuzzleManager> {
     /// The sound waits one frame after the tip is shown.
     /// </summary>
     public void ShowTip(string msg_, string argText_) {
-        Singleton<PanelManager>.Instance.GetPanelOf<TipPanelCtrl>(PanelLayer.Message).bmv(msg_);
-        Singleton<MonoLizer>.Instance.ng(this.PlaySoundNextFrame(argText_));
+        Singleton<PanelManager>.Instance.GetPanelOf<TipPanelCtrl>(PanelLayer.Message).ShowTip(msg_);
+        Singleton<MonoLizer>.Instance.StartRoutine(this.PlaySoundNextFrame(argText_));
     }
 
     private IEnumerator PlaySoundNextFrame(string text) {
         yield return null;
-        Singleton<AudioManager>.Instance.lq(text, null);
+        Singleton<AudioManager>.Instance.PlaySe(text, null);
     }
 
     public void ResetInputSequence() {
@@ -252,10 +252,10 @@ public class PuzzleManager : Singleton<PuzzleManager> {
             result = Singleton<CodePuzzleHandler>.Instance;
         }
         else if (action_ == "202") {
-            result = Singleton<cs>.Instance;
+            result = Singleton<OrderPuzzleHandler>.Instance;
         }
         else if (action_ == "203") {
-            result = Singleton<ct>.Instance;
+            result = Singleton<GridPuzzleHandler>.Instance;
         }
         return result;
     }

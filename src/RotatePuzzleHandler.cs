@@ -41,7 +41,7 @@ public class RotatePuzzleHandler : Singleton<RotatePuzzleHandler>, IPuzzleHandle
         int clickCount = btnData_.ClickCount;
         for (int i = 0; i < values.Length; i++) {
             if (tempVal == values[i]) {
-                if (loopType == cw.bka(cv.PingPong_Ring)) {
+                if (loopType == ValueLoopType.PingPong_Ring.ToString()) {
                     if (!flag) {
                         if (i == 0) {
                             // From index 0, while clicks are fewer than the count of values, the
@@ -122,7 +122,7 @@ public class RotatePuzzleHandler : Singleton<RotatePuzzleHandler>, IPuzzleHandle
         else {
             child.eulerAngles -= new Vector3(0f, 0f, d);
         }
-        Transform transform = ppc_.or<Transform>(viewObj);
+        Transform transform = ppc_.FindCached<Transform>(viewObj);
         // A MoveDistance with fewer than two entries only rotates the icon.
         if (moveDistance.Length < 2) {
             return;
@@ -162,7 +162,7 @@ public class RotatePuzzleHandler : Singleton<RotatePuzzleHandler>, IPuzzleHandle
         string panelName = panel.name;
         string btnName = btnData_.BtnName;
         string viewObj = btnData_.ViewObj;
-        Transform transform = panel.or<Transform>(viewObj);
+        Transform transform = panel.FindCached<Transform>(viewObj);
         Vector3 v = new Vector3(moveDistance[0], moveDistance[1], 0f);
         bool flag = btnData_.IsBackward;
         float[] horBorder = btnData_.HorBorder;
@@ -208,9 +208,9 @@ public class RotatePuzzleHandler : Singleton<RotatePuzzleHandler>, IPuzzleHandle
             this.puzzleManager.StoreState(key_, initValue);
             // Puts the icon back to zero rotation, the view object back to its cached start
             // position, and the direction and click count back to their start.
-            panel.or<Button>(text).transform.GetChild(0).eulerAngles = new Vector3(0f, 0f, 0f);
+            panel.FindCached<Button>(text).transform.GetChild(0).eulerAngles = new Vector3(0f, 0f, 0f);
             string viewObj = puzzleBtnCOData.ViewObj;
-            panel.or<Transform>(viewObj).localPosition = puzzleBtnCOData.ViewObjInitPos;
+            panel.FindCached<Transform>(viewObj).localPosition = puzzleBtnCOData.ViewObjInitPos;
             puzzleBtnCOData.IsBackward = false;
             puzzleBtnCOData.ClickCount = 0;
         }
@@ -230,7 +230,7 @@ public class RotatePuzzleHandler : Singleton<RotatePuzzleHandler>, IPuzzleHandle
         Singleton<ConfigRepository>.Instance.GetPuzzleButtonsByPuzzle(name_, out list);
         foreach (PuzzleBtnCOData puzzleBtnCOData in list) {
             string viewObj = puzzleBtnCOData.ViewObj;
-            Transform transform = panel.or<Transform>(viewObj);
+            Transform transform = panel.FindCached<Transform>(viewObj);
             if (!(transform)) {
                 return;
             }

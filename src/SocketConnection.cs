@@ -14,7 +14,7 @@ public class LoginMsgHandler : MonoBehaviour , IMessageHandler
     }
     public void HandleMessage(NetMessage msgData)
     {
-        var retDetail = msgData.o;
+        var retDetail = msgData.bigIndex;
     }
 }
 public class GameData : MonoBehaviour
@@ -119,7 +119,7 @@ public class SocketConnection : Singleton<SocketConnection>
         }
         
         
-        NetMessage msgData = NetMessage.rr(bytes);
+        NetMessage msgData = NetMessage.Deserialize(bytes);
         ReceivedMessages.Add(msgData);
         
         ParseMessages(); 
@@ -164,7 +164,7 @@ public class SocketConnection : Singleton<SocketConnection>
     /// <param name="data"></param>
     public void SendMessage(NetMessage data)
     {
-        SendRaw(data.aau, data.n, data.o, data.p);
+        SendRaw(data.msgType, data.index, data.bigIndex, data.content);
     }
 
     /// <summary>
@@ -178,7 +178,7 @@ public class SocketConnection : Singleton<SocketConnection>
         serialize.WriteInt(bigIndex);
         if (content != null)
         {
-            serialize.WriteBytes(MessageSerializer.rg(content));
+            serialize.WriteBytes(MessageSerializer.Serialize(content));
         }
 
         PacketBuffer bserialize=new PacketBuffer();

@@ -20,7 +20,7 @@ public class SpinPuzzleHandler : Singleton<SpinPuzzleHandler>, IPuzzleHandler {
             value = btnData.ValueRange;
         }
         string loopType = btnData.ValueLoopType;
-        if (!cu.bjn(tempVal, value, ref num2, ref num, loopType, ref btnData.IsBackward, btnData.ClickCount)) {
+        if (!PuzzleUtil.TryGetNextValue(tempVal, value, ref num2, ref num, loopType, ref btnData.IsBackward, btnData.ClickCount)) {
             return;
         }
         this.puzzleManager.SetState(key, num2);
@@ -68,7 +68,7 @@ public class SpinPuzzleHandler : Singleton<SpinPuzzleHandler>, IPuzzleHandler {
             string key_ = PanelUtils.JoinWithUnderscore(name_, text);
             int initValue = puzzleBtnCOData.InitValue;
             this.puzzleManager.StoreState(key_, initValue);
-            panel.or<Button>(text).transform.GetChild(0).eulerAngles = new Vector3(0f, 0f, 0f);
+            panel.FindCached<Button>(text).transform.GetChild(0).eulerAngles = new Vector3(0f, 0f, 0f);
             puzzleBtnCOData.IsBackward = false;
             puzzleBtnCOData.ClickCount = 0;
         }

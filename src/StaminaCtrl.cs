@@ -44,11 +44,11 @@ public class StaminaCtrl : ProjBasePanelCtrl
             Destroy(this.gameObject);
         }
         Instance = this;
-        img_bar = this.Query<Image>("img_bar");
-        txt_time = this.Query<Text>("txt_time");
-        txt_maxValue = this.Query<Text>("txt_maxValue");
-        txt_value = this.Query<Text>("txt_value");
-        btn_plus = this.Query<Button>("btn_plus");
+        img_bar = this.FindCached<Image>("img_bar");
+        txt_time = this.FindCached<Text>("txt_time");
+        txt_maxValue = this.FindCached<Text>("txt_maxValue");
+        txt_value = this.FindCached<Text>("txt_value");
+        btn_plus = this.FindCached<Button>("btn_plus");
         Stamina = GameData2.LoadStamina();
         // LoadStamina returns -1 when nothing is saved, so a first session starts full.
         if (Stamina < 0)
@@ -70,7 +70,7 @@ public class StaminaCtrl : ProjBasePanelCtrl
     {
         tip = transform.Find("tip").gameObject;
         var trans = tip.transform;
-        btnAds = this.Query<Button>("btnAds");
+        btnAds = this.FindCached<Button>("btnAds");
         btnAds.onClick.AddListener(BtnAdsOnClick);
         Transform tran = trans.Find("tipInterceptMask");
         if (tran)

@@ -1,0 +1,30 @@
+/// <summary>
+/// Plain singleton: the first read of Instance makes one T and calls its Init.
+/// </summary>
+public class Singleton<T> where T : Singleton<T>, new()
+{
+    private static T instance;
+
+    /// <summary>
+    /// Whether Init has run; PanelManager guards with it because its constructor calls Init too.
+    /// </summary>
+    protected bool isInit;
+
+    public static T Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = new T();
+                instance.Init();
+            }
+            return instance;
+        }
+    }
+
+    public virtual void Init()
+    {
+        isInit = true;
+    }
+}

@@ -1,0 +1,21 @@
+// Stand-in for the Unity engine: ScriptableObject, a data asset.
+using System;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// A data asset not attached to any object.
+    /// </summary>
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject
+        {
+            return (T)CreateInstance(typeof(T));
+        }
+
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            return (ScriptableObject)Activator.CreateInstance(type, true);
+        }
+    }
+}

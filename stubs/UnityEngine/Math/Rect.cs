@@ -1,0 +1,25 @@
+// Stand-in for the Unity engine: Rect, a 2D rectangle.
+using System;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// A rectangle by position and size.
+    /// </summary>
+    [Serializable]
+    public struct Rect
+    {
+        public float x;
+        public float y;
+        public float width;
+        public float height;
+
+        public Rect(float x, float y, float width, float height)
+        {
+            this.x = x;
+            this.y = y;
+            this.width = width;
+            this.height = height;
+        }
+    }
+}

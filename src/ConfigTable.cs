@@ -67,7 +67,7 @@ public class ConfigTable<T, M> : Singleton<M> where T : ConfigEntry, new() where
             //读取第二行
             string field = streamReader.ReadLine();
             // Headers must match public field names of T exactly. A name with no match leaves a
-            // null entry.
+            // null entry, and its cells are skipped.
             string[] fieldArr = field.Split(',');
             FieldInfo[] fields = new FieldInfo[fieldArr.Length];
             for (int i = 0; i < fieldArr.Length; i++)
@@ -128,6 +128,10 @@ public class ConfigTable<T, M> : Singleton<M> where T : ConfigEntry, new() where
         {
             // A row with more cells than headers throws here.
             FieldInfo fieldInfo = fields[i];
+            if (fieldInfo == null)
+            {
+                continue;
+            }
             string element = elements[i];
 
             // Field types not listed below are left at their default values.

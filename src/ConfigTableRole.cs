@@ -20,7 +20,7 @@ public class RoleTable : ConfigTable<RoleConfig, RoleTable>
 
     public RoleTable()
     {
-        // The loader is called with ".csv" included in the resource path.
-        LoadCSV("Config/csv/Role.csv", "gb2312");
+        // Resources paths carry no extension.
+        LoadCSV("Config/csv/Role", "gb2312");
     }
 }

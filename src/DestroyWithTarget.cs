@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class DestroyWithTarget : MonoBehaviour
 {
-    private Transform target;
+    public Transform target;
 
     private void Update()
     {

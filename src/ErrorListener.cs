@@ -56,6 +56,19 @@ public class ErrorListener : MonoBehaviour
 
 	#region 日志逻辑相关
 	/// <summary>
+	/// Listens to the log while this console lives.
+	/// </summary>
+	private void Awake()
+	{
+		Application.logMessageReceived += HandleLogWindow;
+	}
+
+	private void OnDestroy()
+	{
+		Application.logMessageReceived -= HandleLogWindow;
+	}
+
+	/// <summary>
 	/// Only errors and exceptions are kept, and each one reopens the window. The list grows until
 	/// Clear is pressed.
 	/// </summary>

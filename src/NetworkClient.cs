@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Sockets;
@@ -57,6 +58,10 @@ public partial class NetworkClient : Singleton<NetworkClient>
     private float reconnectedDelayTime;
     // 是否允许连接
     public bool isEnabled;
+    // 断开后是否重连
+    private bool mIsReconnect;
+    // 每帧驱动Update的协程
+    private Coroutine mUpdateRoutine;
     // 是否暂停接收
     public bool isPaused;
     private IAsyncResult mConnectResult;
@@ -77,11 +82,17 @@ public partial class NetworkClient : Singleton<NetworkClient>
     /// <param name="isReconnect"></param>
     public void Init(string ip, int port, ServerRole connectState, bool isReconnect = false)
     {
-
+        mGameServerAddress = ip;
+        mGameServerPort = port;
+        mState = connectState;
+        mIsReconnect = isReconnect;
         mReconnectTimes = 0;
         isEnabled = true;
         receivedBytes = 0;
-       
+        if (mUpdateRoutine == null)
+        {
+            mUpdateRoutine = MonoLizer.Instance.StartRoutine(UpdateRoutine());
+        }
     }
 
     /// <summary>
@@ -123,13 +134,48 @@ public partial class NetworkClient : Singleton<NetworkClient>
        
     }
 
+    /// <summary>
+    /// 关闭连接，需要重连时稍后由Update重新连接
+    /// </summary>
     public void Close()
     {
+        if (mClient != null)
+        {
+            mClient.Close();
+            mClient = null;
+        }
+        if (mAsyncClient != null)
+        {
+            mAsyncClient.Close();
+            mAsyncClient = null;
+        }
+        mReceiveResult = null;
+        receivedBytes = 0;
+        if (mIsReconnect)
+        {
+            reconnectedDelayTime = Time.time + 1;
+        }
+        else
+        {
+            isEnabled = false;
+        }
     } 
 
     #endregion
     
     #region Implements
+
+    /// <summary>
+    /// 每帧调用Update
+    /// </summary>
+    private IEnumerator UpdateRoutine()
+    {
+        while (true)
+        {
+            Update();
+            yield return null;
+        }
+    }
 
     private void Update()
     {
@@ -257,12 +303,12 @@ public partial class NetworkClient : Singleton<NetworkClient>
             
             //申请流对象
             MemoryStream stream=null;
-            if (streamPool.Count > 0)
+            if (unusedStreams.Count > 0)
             {
-                stream = streamPool[0];
+                stream = unusedStreams[0];
                 stream.SetLength(0);
                 stream.Position = 0;
-                streamPool.RemoveAt(0);
+                unusedStreams.RemoveAt(0);
             }
             else {
                 stream = new MemoryStream();

@@ -87,6 +87,11 @@ public class SocketConnection : Singleton<SocketConnection>
         try
         {
             int length=socket.EndReceive(asyncResult);
+            if (length == 0)
+            {
+                socket.Close();
+                return;
+            }
             byte[] bytes = new byte[length];
             
             Buffer.BlockCopy(this.bytes,0,bytes,0,length);

@@ -33,10 +33,27 @@ public class TriggerBox : MonoBehaviour
 
     private void Start()
     {
+        boxTriggerCol = GetComponent<BoxCollider>();
+        bgTrans = transform.parent.parent;
+        curBg = transform.parent.name;
     }
 
     private void OnTriggerEnter(Collider other)
     {
+        foreach (var go in appearings)
+        {
+            go.SetActive(true);
+        }
+        foreach (var hiding in hidings)
+        {
+            if (hiding.isDetroy) Destroy(hiding.go);
+            else hiding.go.SetActive(false);
+        }
+        var bg = ResourceLoader.Instance.GetClonePrefab(assetPath + path);
+        bg.transform.SetParent(bgTrans, false);
+        HandleBox();
+        curBg = bg.name;
+        OnBoxTrig.Invoke();
     }
 
     /// <summary>

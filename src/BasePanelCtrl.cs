@@ -210,7 +210,7 @@ public class BasePanelCtrl : MonoBehaviour
     /// </summary>
     protected virtual void OnDestroy()
     {
-        PanelManager.Instance.UnregisterPanel(gameObject.name);
+        PanelManager.Instance.UnregisterPanel(gameObject.name, this as ProjBasePanelCtrl);
     }
 
 

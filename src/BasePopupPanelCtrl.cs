@@ -40,12 +40,15 @@ public class BasePopupPanelCtrl : ProjBasePanelCtrl
 
         // 默认的关闭操作
         btnClose = GetComponent<Button>("btnClose");
-        btnClose.onClick.Add(OnClickCloseHander);
 
         if (!string.IsNullOrEmpty(bgVangeName))
         {
-            // 额外的关闭操作
+            // 线索飞到线索按钮后再关闭
             btnClose.onClick.Add(OnClickExtraClose);
+        }
+        else
+        {
+            btnClose.onClick.Add(OnClickCloseHander);
         }
 
         // 从本地数据提示信息

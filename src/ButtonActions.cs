@@ -194,11 +194,11 @@ public class ButtonActions : Singleton<ButtonActions>
         {
             if (FlagState.IsEmpty)
             {
-                PopupPanel(basedata.PanelToOpen, act.Replace("PopupPanel", ""));
+                PopupPanel(basedata.PanelToOpen, act.Substring("PopupPanel".Length));
             }
             else
             {
-                PopupPanel(act.Replace("PopupPanel", ""));
+                PopupPanel(act.Substring("PopupPanel".Length));
             }
         }
         else if (act.StartsWith("ShowText"))

@@ -133,7 +133,7 @@ public class ItemPanelCtrl : ProjBasePanelCtrl
         }
 
         var viewIndex = IndexOfIconView();
-        if (viewIndex >= 6 || viewIndex < 0)
+        if (viewIndex >= 6 || viewIndex < 0 || btnItems.Any(b => b.name == item.Id))
         {
             return;
         }

@@ -143,10 +143,11 @@ public class MessagePanelCtrl : ProjBasePanelCtrl
             currBranch = PanelUtils.StripSpaces(key);
         }
 
-        if (!tagDic.TryGetValue(currBranch, out _messageCount))
+        if (!tagDic.TryGetValue(currBranch, out int start))
         {
             return;
         }
+        _messageCount = start;
 
         SetView(true);
 

@@ -41,7 +41,7 @@ public class PanelManager : Singleton<PanelManager>
 
     public void RegisterPanel(GameObject gameObject)
     {
-        AllPanelsDic.Add(gameObject.name, gameObject.GetComponent<ProjBasePanelCtrl>());
+        SetPanelPool(gameObject);
     }
 
     private void SetPanelPool(GameObject gameObject)
@@ -49,9 +49,12 @@ public class PanelManager : Singleton<PanelManager>
         AllPanelsDic[gameObject.name] = gameObject.GetComponent<ProjBasePanelCtrl>();
     }
 
-    public void UnregisterPanel(string name)
+    public void UnregisterPanel(string name, ProjBasePanelCtrl panel)
     {
-        AllPanelsDic.Remove(name);
+        if (AllPanelsDic.TryGetValue(name, out ProjBasePanelCtrl registered) && ReferenceEquals(registered, panel))
+        {
+            AllPanelsDic.Remove(name);
+        }
     }
 
     /// <summary>

@@ -79,6 +79,6 @@ public class TransformAnimator : Singleton<TransformAnimator>
 
     private Vector3 ToVector(float[] values, float defaultZ)
     {
-        return new Vector3(values[0], values.Length > 1 ? values[1] : values[0], values.Length > 2 ? values[2] : defaultZ);
+        return new Vector3(values[0], values[1], values.Length > 2 ? values[2] : defaultZ);
     }
 }

@@ -6,17 +6,11 @@ namespace UnityEngine
     /// </summary>
     public sealed class Camera : Behaviour
     {
-        [SerializeField]
-        private float m_OrthographicSize = 5f;
-
         /// <summary>
         /// Half the view's height in world units.
         /// </summary>
-        public float orthographicSize
-        {
-            get => m_OrthographicSize;
-            set => m_OrthographicSize = value;
-        }
+        [SerializeField]
+        private float m_OrthographicSize = 5f;
 
         /// <summary>
         /// Width over height of the view (the screen's 16:9).

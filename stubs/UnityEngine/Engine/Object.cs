@@ -22,8 +22,6 @@ namespace UnityEngine
             set => objectName = value ?? "";
         }
 
-        public int GetInstanceID() => id;
-
         /// <summary>
         /// Destroys the object at the end of the frame (t seconds later when t is given).
         /// </summary>

@@ -83,8 +83,6 @@ namespace UnityEngine
 
         public Transform GetChild(int index) => children[index];
 
-        public int GetSiblingIndex() => parentTransform is null ? 0 : parentTransform.children.IndexOf(this);
-
         /// <summary>
         /// Moves this object to that place among its siblings.
         /// </summary>
@@ -135,12 +133,6 @@ namespace UnityEngine
         {
             get => parentTransform is null ? m_LocalEulerAngles : Quaternion.NormalizeEuler(parentTransform.eulerAngles + m_LocalEulerAngles);
             set => localEulerAngles = parentTransform is null ? value : value - parentTransform.eulerAngles;
-        }
-
-        public Quaternion localRotation
-        {
-            get => Quaternion.Euler(m_LocalEulerAngles);
-            set => localEulerAngles = value.eulerAngles;
         }
 
         public Quaternion rotation

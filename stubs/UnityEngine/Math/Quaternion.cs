@@ -12,8 +12,6 @@ namespace UnityEngine
         [SerializeField]
         private Vector3 euler;
 
-        public static Quaternion identity => new Quaternion();
-
         public static Quaternion Euler(Vector3 angles) => new Quaternion { euler = NormalizeEuler(angles) };
 
         public static Quaternion Euler(float x, float y, float z) => Euler(new Vector3(x, y, z));

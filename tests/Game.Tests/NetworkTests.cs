@@ -40,7 +40,7 @@ namespace Game.Tests
         [Fact]
         public void SocketConnectionGetsBackTwoMessagesSentBackToBack()
         {
-            SocketConnection connection = Fresh<SocketConnection>();
+            SocketConnection connection = World.Fresh<SocketConnection>();
             NetMessage sent = new NetMessage { msgType = 3, index = 7, bigIndex = 9, content = new byte[] { 1, 2, 3 } };
 
             connection.SendMessage(sent);
@@ -210,7 +210,7 @@ namespace Game.Tests
         private void StartClient(bool isReconnect)
         {
             PlayerLoop.Reset();
-            client = Fresh<NetworkClient>();
+            client = World.Fresh<NetworkClient>();
             client.Init("127.0.0.1", Port, NetworkClient.ServerRole.Gate, isReconnect);
             RunUntil(() => client.packetIds.Contains(0), "the client connected and its ping came back");
         }
@@ -230,15 +230,6 @@ namespace Game.Tests
         private static byte[] Packet(int id, params byte[] body)
         {
             return BitConverter.GetBytes(8 + body.Length).Concat(BitConverter.GetBytes(id)).Concat(body).ToArray();
-        }
-
-        /// <summary>
-        /// Drops the singleton's instance, so the next Instance is a new one.
-        /// </summary>
-        private static T Fresh<T>() where T : Singleton<T>, new()
-        {
-            typeof(Singleton<T>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            return Singleton<T>.Instance;
         }
 
         /// <summary>

@@ -33,12 +33,26 @@ namespace Game.Tests
                 {
                     if (t.IsGenericType && t.GetGenericTypeDefinition() == singleton && !type.IsAbstract && !type.ContainsGenericParameters)
                     {
-                        t.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                        DropInstance(t);
                     }
                 }
             }
             Program.BuildScene();
             PlayerLoop.Run(1);
+        }
+
+        /// <summary>
+        /// A new instance of the singleton T in place of the one before.
+        /// </summary>
+        public static T Fresh<T>() where T : Singleton<T>, new()
+        {
+            DropInstance(typeof(Singleton<T>));
+            return Singleton<T>.Instance;
+        }
+
+        private static void DropInstance(Type singleton)
+        {
+            singleton.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         /// <summary>

@@ -1,4 +1,7 @@
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
@@ -11,8 +14,39 @@ public class EnterPanelCtrl : ProjBasePanelCtrl
 
     public override void Start()
     {
-        GetComponent<Button>("btnNew").onClick.Add(OnClickNew);
-        GetComponent<Button>("btnContinue").onClick.Add(OnClickContinue);
+        GetComponent<Button>("btnNew").onClick.Add(() => StartCoroutine(StartGame(OnClickNew)));
+        GetComponent<Button>("btnContinue").onClick.Add(() => StartCoroutine(StartGame(OnClickContinue)));
+    }
+
+    /// <summary>
+    /// Starts a game as in a fresh run: every panel but the title and the stamina meter loaded anew
+    /// and the puzzles back at their start, then, once the new panels have started, the choice.
+    /// </summary>
+    private IEnumerator StartGame(UnityAction choice)
+    {
+        InterceptMask = null;
+        Singleton<ConfigRepository>.Drop();
+        foreach (string panelName in ConfigRepository.Instance.GetPanels().Keys)
+        {
+            ProjBasePanelCtrl panel = PanelManager.Instance.GetPanel(panelName);
+            if (panel != this && panel != StaminaCtrl.Instance)
+            {
+                PanelManager.Instance.UnregisterPanel(panelName, panel);
+                PanelManager.Instance.DestroyView(panel.gameObject);
+                PanelManager.Instance.GetPanel(panelName);
+            }
+        }
+        foreach (PuzzleCOData puzzle in ConfigRepository.Instance.GetPuzzles().Values)
+        {
+            ConfigRepository.Instance.GetPuzzleButtonsByPuzzle(puzzle.Id, out List<PuzzleBtnCOData> buttons);
+            foreach (PuzzleBtnCOData button in buttons)
+            {
+                PuzzleManager.Instance.StoreState(PanelUtils.JoinWithUnderscore(button.PanelName, button.BtnName), button.InitValue);
+            }
+            PuzzleManager.Instance.GetPuzzleHandler(puzzle.PuzzleType).ClearState();
+        }
+        yield return null;
+        choice();
     }
 
     private void OnClickNew()

@@ -23,6 +23,14 @@ public class Singleton<T> where T : Singleton<T>, new()
         }
     }
 
+    /// <summary>
+    /// Forgets the instance, so the next read of Instance makes a new one.
+    /// </summary>
+    public static void Drop()
+    {
+        instance = null;
+    }
+
     public virtual void Init()
     {
         isInit = true;

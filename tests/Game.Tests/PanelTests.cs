@@ -165,12 +165,7 @@ namespace Game.Tests
         {
             AtStage02();
             GameData2.AddItem("note");
-            World.Click("Stage02/btnExit");
-            World.Click("MessagePanel/btnBg");
-            World.Click("MessagePanel/btnBg");
-            World.Click("MessagePanel/btnBg");
-            World.Click("MessagePanel/btnBg");
-            PlayerLoop.Run(1);
+            PlayTheEnding();
 
             Assert.False(IsOpen("MessagePanel"));
             Assert.False(IsOpen("Stage02"));
@@ -178,6 +173,35 @@ namespace Game.Tests
             Assert.False(Shown("NavPanel", "btnGotoPre"));
             Assert.Empty(GameData2.GetItems());
             Assert.True(IsOpen("EnterPanel"));
+        }
+
+        private static void PlayTheEnding()
+        {
+            World.Click("Stage02/btnExit");
+            for (int i = 0; i < 4; i++)
+            {
+                World.Click("MessagePanel/btnBg");
+            }
+            PlayerLoop.Run(1);
+        }
+
+        [Fact]
+        public void ANewGameAfterTheEndingHasAnEmptyBarAndPuzzlesToSolveAgain()
+        {
+            World.NewGame();
+            World.Click("Stage01/btnDrawer");
+            const string solve = "NavPanel/btnGotoNext Stage02/btnPuzzleDoor PuzzleRoom/btnMural Puzzle102/btnTile1 Puzzle102/btnTile2";
+            Array.ForEach(solve.Split(' '), World.Click);
+            World.Click("NavPanel/btnGotoParent");
+            PlayTheEnding();
+
+            World.Click("EnterPanel/btnNew");
+
+            Assert.True(Shown("ItemPanel", "btnItem1"));
+            Assert.False(Shown("ItemPanel", "key"));
+            Array.ForEach(solve.Split(' '), World.Click);
+            Assert.Contains("Puzzle102", GameData2.GetSolvedPuzzles());
+            Assert.True(Shown("PuzzleRoom", "props/mural_lit"));
         }
 
         [Fact]

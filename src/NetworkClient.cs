@@ -166,13 +166,20 @@ public partial class NetworkClient : Singleton<NetworkClient>
     #region Implements
 
     /// <summary>
-    /// 每帧调用Update
+    /// 每帧调用Update；如Unity一样，某帧抛出的异常只记录，下一帧照常调用
     /// </summary>
     private IEnumerator UpdateRoutine()
     {
         while (true)
         {
-            Update();
+            try
+            {
+                Update();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
             yield return null;
         }
     }

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
@@ -85,6 +86,28 @@ namespace Game.Tests
 
             RunUntil(() => client.packetIds.Contains(0), "the ping came back over a new connection");
             Assert.True(client.isEnabled);
+        }
+
+        [Fact]
+        public void NetworkClientConnectsAgainAfterThePeerResetsTheConnection()
+        {
+            server.Stop();
+            TcpListener peer = new TcpListener(IPAddress.Loopback, Port);
+            peer.Start();
+            client = World.Fresh<NetworkClient>();
+            client.Init("127.0.0.1", Port, NetworkClient.ServerRole.Gate, true);
+            PlayerLoop.Frame(0.05f);
+            TcpClient accepted = peer.AcceptTcpClient();
+            RunUntil(() => accepted.Available >= 8, "the first ping arrived");
+            accepted.Client.Receive(new byte[8]);
+            accepted.Client.LingerState = new LingerOption(true, 0);
+            accepted.Client.Close();
+            peer.Stop();
+            Thread.Sleep(50);
+            PlayerLoop.Frame(0.05f);
+
+            StartServer();
+            RunUntil(() => client.packetIds.Contains(0), "the client connected again");
         }
 
         [Fact]

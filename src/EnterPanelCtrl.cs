@@ -20,7 +20,8 @@ public class EnterPanelCtrl : ProjBasePanelCtrl
 
     /// <summary>
     /// Starts a game as in a fresh run: every panel but the title and the stamina meter loaded anew
-    /// and the puzzles back at their start, then, once the new panels have started, the choice.
+    /// in its old place and the puzzles back at their start, then, once the new panels have
+    /// started, the choice.
     /// </summary>
     private IEnumerator StartGame(UnityAction choice)
     {
@@ -33,7 +34,7 @@ public class EnterPanelCtrl : ProjBasePanelCtrl
             {
                 PanelManager.Instance.UnregisterPanel(panelName, panel);
                 PanelManager.Instance.DestroyView(panel.gameObject);
-                PanelManager.Instance.GetPanel(panelName);
+                PanelManager.Instance.GetPanel(panelName).transform.SetSiblingIndex(panel.transform.GetSiblingIndex());
             }
         }
         foreach (PuzzleCOData puzzle in ConfigRepository.Instance.GetPuzzles().Values)

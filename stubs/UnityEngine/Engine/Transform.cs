@@ -83,6 +83,8 @@ namespace UnityEngine
 
         public Transform GetChild(int index) => children[index];
 
+        public int GetSiblingIndex() => parentTransform is null ? 0 : parentTransform.children.IndexOf(this);
+
         /// <summary>
         /// Moves this object to that place among its siblings.
         /// </summary>

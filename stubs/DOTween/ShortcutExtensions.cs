@@ -5,16 +5,6 @@ using UnityEngine.UI;
 namespace DG.Tweening
 {
     /// <summary>
-    /// How DOLocalRotate reaches its end angles.
-    /// </summary>
-    public enum RotateMode
-    {
-        Fast,
-        FastBeyond360,
-        LocalAxisAdd,
-    }
-
-    /// <summary>
     /// Starts tweens on UI elements and transforms.
     /// </summary>
     public static class ShortcutExtensions
@@ -67,17 +57,14 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// Turns the local euler angles to endValue: by the shortest way (Fast), straight through
-        /// the values (FastBeyond360), or by endValue added (LocalAxisAdd).
+        /// Turns the local euler angles to endValue by the shortest way.
         /// </summary>
-        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration)
         {
             return Start(target, duration, () =>
             {
                 Vector3 from = target.localEulerAngles;
-                Vector3 change = mode == RotateMode.LocalAxisAdd ? endValue
-                    : mode == RotateMode.FastBeyond360 ? endValue - from
-                    : new Vector3(Shortest(from.x, endValue.x), Shortest(from.y, endValue.y), Shortest(from.z, endValue.z));
+                Vector3 change = new Vector3(Shortest(from.x, endValue.x), Shortest(from.y, endValue.y), Shortest(from.z, endValue.z));
                 return p => target.localEulerAngles = from + change * p;
             });
         }

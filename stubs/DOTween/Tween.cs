@@ -13,9 +13,7 @@ namespace DG.Tweening
     {
         Unset,
         Linear,
-        InQuad,
         OutQuad,
-        InOutQuad,
     }
 
     /// <summary>
@@ -70,10 +68,7 @@ namespace DG.Tweening
             elapsed += dt;
             bool ended = elapsed >= duration - 1e-5;
             float t = ended ? 1f : (float)(elapsed / duration);
-            Apply(ease == Ease.Linear ? t
-                : ease == Ease.InQuad ? t * t
-                : ease == Ease.InOutQuad ? (t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t))
-                : t * (2f - t));
+            Apply(ease == Ease.Linear ? t : t * (2f - t));
             return ended;
         }
     }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
@@ -15,24 +16,6 @@ namespace Game.Tests
             World.Click("Stage01/btnLabDoor");
         }
 
-        private static bool Shown(string name)
-        {
-            return World.Find("Lab", name).gameObject.activeInHierarchy;
-        }
-
-        private static string Sprite(string name)
-        {
-            return World.Find("Lab", name).GetComponent<Image>().sprite.name;
-        }
-
-        /// <summary>
-        /// The text of the tip panel while it is open, else null.
-        /// </summary>
-        private static string Tip()
-        {
-            return World.Panel<TipPanelCtrl>("TipPanel").IsOpen ? World.Find("TipPanel", "txtTip").GetComponent<Text>().text : null;
-        }
-
         [Fact]
         public void ShowHideAndDestroyChangeTheirTargetsAndChildOnlySparesOthers()
         {
@@ -42,8 +25,8 @@ namespace Game.Tests
             World.Click("Lab/btnDestroy");
             World.Click("Lab/btnChest");
 
-            Assert.True(Shown("ghost"));
-            Assert.False(Shown("spider"));
+            Assert.True(Shown("Lab", "ghost"));
+            Assert.False(Shown("Lab", "spider"));
             Assert.False(World.Find("Lab", "vase"));
             Assert.False(World.Find("Lab", "lockSeal"));
             Assert.True(World.Find("Lab", "plaque"));
@@ -57,8 +40,8 @@ namespace Game.Tests
             World.Click("Lab/btnReplaceInline");
             World.Click("Lab/btnColor");
 
-            Assert.Equal("Sprites/Lab/lampOn", Sprite("lamp"));
-            Assert.Equal("Sprites/Lab/posterTorn", Sprite("poster"));
+            Assert.Equal("Sprites/Lab/lampOn", Sprite("Lab", "lamp"));
+            Assert.Equal("Sprites/Lab/posterTorn", Sprite("Lab", "poster"));
             Assert.Equal(new Color(1, 0, 0), World.Find("Lab", "bottle").GetComponent<Image>().color);
         }
 
@@ -96,11 +79,11 @@ namespace Game.Tests
         {
             EnterLab();
             World.Click("Lab/btnWait");
-            Assert.True(Shown("spark"));
+            Assert.True(Shown("Lab", "spark"));
 
             PlayerLoop.Run(1.1f);
 
-            Assert.False(Shown("spark"));
+            Assert.False(Shown("Lab", "spark"));
         }
 
         [Fact]
@@ -151,7 +134,7 @@ namespace Game.Tests
             World.Click("Lab/btnDash");
             World.Click("Lab/btnPlus");
 
-            Assert.True(Shown("rat"));
+            Assert.True(Shown("Lab", "rat"));
             Assert.Equal(650f, World.Find("Lab", "rat").localPosition.x);
             Assert.Equal(-450f, World.Find("Lab", "mouse").localPosition.x);
             Assert.Equal("squeak", Tip());
@@ -164,8 +147,8 @@ namespace Game.Tests
             World.Click("Lab/btnShowInline");
             World.Click("Lab/btnNoteInline");
 
-            Assert.True(Shown("bat"));
-            Assert.False(Shown("ghost"));
+            Assert.True(Shown("Lab", "bat"));
+            Assert.False(Shown("Lab", "ghost"));
             Assert.Equal("Eureka", Tip());
         }
 
@@ -177,8 +160,8 @@ namespace Game.Tests
             World.Click("Lab/btnStateBad");
             World.Click("Lab/btnStateBad");
 
-            Assert.Equal("Sprites/Lab/poster", Sprite("poster"));
-            Assert.Equal("Sprites/Lab/lamp", Sprite("lamp"));
+            Assert.Equal("Sprites/Lab/poster", Sprite("Lab", "poster"));
+            Assert.Equal("Sprites/Lab/lamp", Sprite("Lab", "lamp"));
             Assert.Equal("stateOne", Tip());
         }
 

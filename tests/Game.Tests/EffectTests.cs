@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.SceneManagement;
@@ -91,7 +92,8 @@ namespace Game.Tests
         [Fact]
         public void ReturnOfATypeNeverTakenThrows()
         {
-            // No test takes Kill_SkullM, so its queue never exists.
+            typeof(EffectPool).GetField("vfxCache", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Dictionary<VFXType, Queue<GameObject>>());
+
             Assert.Throws<KeyNotFoundException>(() => EffectPool.Return(VFXType.Kill_SkullM, new GameObject("stray")));
         }
 

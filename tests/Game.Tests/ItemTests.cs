@@ -1,9 +1,8 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
@@ -17,12 +16,6 @@ namespace Game.Tests
         private static string[] Slots => Bar.btnItems.Select(b => b.name).ToArray();
 
         private static Transform Slot(string id) => Bar.transform.Find(id);
-
-        private static string Sprite(string panel, string name) => World.Find(panel, name).GetComponent<Image>().sprite.name;
-
-        private static string Tip => World.Find("TipPanel", "txtTip").GetComponent<Text>().text;
-
-        private static bool Shown(string panel, string name) => World.Find(panel, name).gameObject.activeInHierarchy;
 
         [Fact]
         public void GettingTheKeyShowsItsIconInTheFirstSlot()
@@ -66,20 +59,10 @@ namespace Game.Tests
             World.Click("Stage01/btnDrawer");
             World.Click("ItemPanel/key");
 
-            TextWriter console = Console.Out;
-            StringWriter printed = new StringWriter();
-            Console.SetOut(printed);
-            try
-            {
-                World.Click("Stage01/btnDoor");
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
+            string printed = Printed(() => World.Click("Stage01/btnDoor"));
 
-            Assert.Contains("♪ Audio/Se/unlock", printed.ToString());
-            Assert.Equal("The key turns and the door opens.", Tip);
+            Assert.Contains("♪ Audio/Se/unlock", printed);
+            Assert.Equal("The key turns and the door opens.", Tip());
             Assert.Null(Slot("key"));
             Assert.False(Bar.btnItems[0].transform.Find("icon").gameObject.activeSelf);
             Assert.Null(Bar.GetSelectedItemName());
@@ -90,7 +73,7 @@ namespace Game.Tests
             Assert.False(Shown("Stage01", "glint"));
 
             World.Click("Stage01/btnDoor");
-            Assert.Equal("The door stands open.", Tip);
+            Assert.Equal("The door stands open.", Tip());
         }
 
         [Theory]
@@ -108,7 +91,7 @@ namespace Game.Tests
 
             World.Click("Stage01/btnDoor");
 
-            Assert.Equal(tip, Tip);
+            Assert.Equal(tip, Tip());
             Assert.True(Shown("Stage01", "glint"));
             Assert.True(Shown("Stage01", "lock"));
             Assert.Equal("Sprites/Stage01/door", Sprite("Stage01", "btnDoor"));

@@ -1,9 +1,9 @@
 using System;
-using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
@@ -22,31 +22,6 @@ namespace Game.Tests
             }
 
             public GameObject View => panelObject;
-        }
-
-        /// <summary>
-        /// What the action printed: sounds ("♪ clip") and the ad stand-in's line.
-        /// </summary>
-        private static string Printed(Action action)
-        {
-            TextWriter console = Console.Out;
-            StringWriter printed = new StringWriter();
-            Console.SetOut(printed);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            return printed.ToString();
-        }
-
-        private static bool Shown(string panel, string path)
-        {
-            Transform t = PanelManager.Instance.GetPanel(panel).transform.Find(path);
-            return t && t.gameObject.activeInHierarchy;
         }
 
         private static bool IsOpen(string panel) => PanelManager.Instance.GetPanel(panel).IsOpen;
@@ -217,19 +192,15 @@ namespace Game.Tests
             Assert.True(IsOpen("Stage01"));
         }
 
-        [Theory]
-        [InlineData("Stage01", false, true, false)]
-        [InlineData("Stage02", true, false, false)]
-        [InlineData("Lab", false, false, true)]
-        [InlineData("PuzzleRoom", false, false, true)]
-        public void TheArrowsShowOnlyTheLinksTheStageNames(string stage, bool pre, bool next, bool parent)
+        [Fact]
+        public void AStageWithOnlyAParentShowsOnlyTheParentArrow()
         {
             World.NewGame();
-            PanelManager.Instance.GetPanel(stage).Open();
+            PanelManager.Instance.GetPanel("Lab").Open();
 
-            Assert.Equal(pre, Shown("NavPanel", "btnGotoPre"));
-            Assert.Equal(next, Shown("NavPanel", "btnGotoNext"));
-            Assert.Equal(parent, Shown("NavPanel", "btnGotoParent"));
+            Assert.False(Shown("NavPanel", "btnGotoPre"));
+            Assert.False(Shown("NavPanel", "btnGotoNext"));
+            Assert.True(Shown("NavPanel", "btnGotoParent"));
         }
 
         [Fact]

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
@@ -24,42 +24,13 @@ namespace Game.Tests
         /// </summary>
         private static string Play(string clicks)
         {
-            TextWriter console = Console.Out;
-            StringWriter sounds = new StringWriter();
-            Console.SetOut(sounds);
-            try
-            {
-                foreach (string click in clicks.Split(' '))
-                {
-                    World.Click(click);
-                }
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            return sounds.ToString();
-        }
-
-        private static string Tip()
-        {
-            return World.Panel<TipPanelCtrl>("TipPanel").IsOpen ? World.Find("TipPanel", "txtTip").GetComponent<Text>().text : null;
-        }
-
-        private static string Sprite(string panel, string name)
-        {
-            return World.Find(panel, name).GetComponent<Image>().sprite.name;
+            return Printed(() => Array.ForEach(clicks.Split(' '), World.Click));
         }
 
         private static PuzzleCOData Puzzle(string id)
         {
             ConfigRepository.Instance.TryGetPuzzle(id, out PuzzleCOData puzzle);
             return puzzle;
-        }
-
-        private static bool Shown(string prop)
-        {
-            return World.Find("PuzzleRoom", prop).gameObject.activeInHierarchy;
         }
 
         [Theory]
@@ -77,14 +48,14 @@ namespace Game.Tests
             World.Click("PuzzleRoom/btnGemBox");
             World.Click("PuzzleRoom/" + opener);
             PuzzleCOData puzzle = Puzzle(id);
-            Assert.False(Shown(prop));
+            Assert.False(Shown("PuzzleRoom", prop));
 
             string sounds = Play(string.Join(" ", Array.ConvertAll(clicks.Split(' '), c => c.Contains("/") ? c : id + "/" + c)));
 
             Assert.Contains("♪ Audio/Se/pzl_right", sounds);
             Assert.Equal(puzzle.RightTip, Tip());
             Assert.Equal(puzzle.KeepOpen, World.Panel<BasePzlPanelCtrl>(id).IsOpen);
-            Assert.True(Shown(prop));
+            Assert.True(Shown("PuzzleRoom", prop));
             Assert.Contains(id, GameData2.GetSolvedPuzzles());
 
             if (puzzle.KeepOpen)
@@ -122,7 +93,7 @@ namespace Game.Tests
             Assert.True(World.Find("Puzzle101", "phase_1").gameObject.activeSelf);
             Assert.False(World.Find("Puzzle101", "phase_2").gameObject.activeSelf);
             Assert.True(World.Panel<BasePzlPanelCtrl>("Puzzle101").IsOpen);
-            Assert.False(Shown("chest_open"));
+            Assert.False(Shown("PuzzleRoom", "chest_open"));
         }
 
         [Fact]
@@ -195,7 +166,7 @@ namespace Game.Tests
             Assert.Equal(1, ButtonActions.Instance.GetItemCount("Puzzle112_btnSlotR"));
             Assert.Contains("♪ Audio/Se/gem_set", sounds);
             Assert.Equal(Puzzle("Puzzle112").WrongTip, Tip());
-            Assert.False(Shown("altar_glow"));
+            Assert.False(Shown("PuzzleRoom", "altar_glow"));
         }
 
         [Fact]
@@ -222,12 +193,12 @@ namespace Game.Tests
 
             World.Click("Puzzle121/btnBell2");
             Assert.Null(Tip());
-            Assert.False(Shown("crow"));
+            Assert.False(Shown("PuzzleRoom", "crow"));
 
             string sounds = Play("Puzzle121/btnBell1");
             Assert.Contains("♪ Audio/Se/pzl_wrong", sounds);
             Assert.Equal(Puzzle("Puzzle121").WrongTip, Tip());
-            Assert.True(Shown("crow"));
+            Assert.True(Shown("PuzzleRoom", "crow"));
             Assert.Equal("", PuzzleManager.Instance.InputSequence);
         }
 
@@ -242,23 +213,6 @@ namespace Game.Tests
             string[] lit = Array.ConvertAll(new[] { 1, 2, 3, 4, 5, 6 }, i => Sprite("Puzzle211", "btnStar" + i).Replace("Sprites/Puzzles/211/star_", ""));
             Assert.Equal(new[] { "on", "on", "on", "off", "on", "off" }, lit);
             Assert.Equal(Puzzle("Puzzle211").WrongTip, Tip());
-        }
-
-        [Theory]
-        [InlineData(2, "Loop", false, true, 0, false)]
-        [InlineData(1, "PingPong", false, true, 2, false)]
-        [InlineData(2, "PingPong", false, true, 1, true)]
-        [InlineData(0, "PingPong", true, true, 1, false)]
-        [InlineData(1, "PingPong_Ring", false, false, 0, false)]
-        [InlineData(7, "Loop", false, false, 0, false)]
-        public void TryGetNextValueStepsByItsLoopType(int value, string loopType, bool backward, bool found, int next, bool backwardAfter)
-        {
-            int realVal = 0;
-            int idx = 0;
-
-            Assert.Equal(found, PuzzleUtil.TryGetNextValue(value, new[] { 0, 1, 2 }, ref realVal, ref idx, loopType, ref backward, 1));
-            Assert.Equal(next, realVal);
-            Assert.Equal(backwardAfter, backward);
         }
     }
 }

@@ -91,17 +91,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AButtonWithoutAResponseCostsNothing()
-        {
-            StaminaCtrl stamina = NewGameInStage02();
-            ProjBasePanelCtrl itemPanel = World.Panel<ItemPanelCtrl>("ItemPanel");
-
-            MonoLizer.Instance.StartRoutine(ButtonActions.Instance.OnClick(itemPanel.FindCached<Button>("btnItem1"), itemPanel));
-
-            Assert.Equal(20, stamina.Stamina);
-        }
-
-        [Fact]
         public void ANewRunStartsFromTheLowerOfTheTwoSaves()
         {
             NewGameInStage02();

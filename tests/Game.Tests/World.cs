@@ -1,7 +1,7 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -33,7 +33,7 @@ namespace Game.Tests
                 {
                     if (t.IsGenericType && t.GetGenericTypeDefinition() == singleton && !type.IsAbstract && !type.ContainsGenericParameters)
                     {
-                        DropInstance(t);
+                        t.GetMethod("Drop").Invoke(null, null);
                     }
                 }
             }
@@ -46,13 +46,8 @@ namespace Game.Tests
         /// </summary>
         public static T Fresh<T>() where T : Singleton<T>, new()
         {
-            DropInstance(typeof(Singleton<T>));
+            Singleton<T>.Drop();
             return Singleton<T>.Instance;
-        }
-
-        private static void DropInstance(Type singleton)
-        {
-            singleton.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         /// <summary>
@@ -81,6 +76,47 @@ namespace Game.Tests
         public static Transform Find(string panel, string name)
         {
             return PanelManager.Instance.GetPanel(panel).FindCached<Transform>(name);
+        }
+
+        /// <summary>
+        /// Whether the panel's object of that name, or at that path, is there and active.
+        /// </summary>
+        public static bool Shown(string panel, string name)
+        {
+            Transform t = Find(panel, name) ?? PanelManager.Instance.GetPanel(panel).transform.Find(name);
+            return t && t.gameObject.activeInHierarchy;
+        }
+
+        public static string Sprite(string panel, string name)
+        {
+            return Find(panel, name).GetComponent<Image>().sprite.name;
+        }
+
+        /// <summary>
+        /// The text of the tip panel while it is open, else null.
+        /// </summary>
+        public static string Tip()
+        {
+            return Panel<TipPanelCtrl>("TipPanel").IsOpen ? Find("TipPanel", "txtTip").GetComponent<Text>().text : null;
+        }
+
+        /// <summary>
+        /// What the action printed: sounds ("♪ clip") and the ad stand-in's line.
+        /// </summary>
+        public static string Printed(Action action)
+        {
+            TextWriter console = Console.Out;
+            StringWriter printed = new StringWriter();
+            Console.SetOut(printed);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return printed.ToString();
         }
     }
 }

@@ -8,23 +8,6 @@ namespace UnityEngine
     /// </summary>
     public sealed class AudioSource : Behaviour
     {
-        [SerializeField]
-        private AudioClip m_Clip;
-
-        public AudioClip clip
-        {
-            get => m_Clip;
-            set => m_Clip = value;
-        }
-
-        public void Play()
-        {
-            if (m_Clip)
-            {
-                Sound(m_Clip);
-            }
-        }
-
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {
             if (clip)

@@ -9,12 +9,6 @@ namespace UnityEngine
         [SerializeField]
         private bool m_Enabled = true;
 
-        public bool enabled
-        {
-            get => m_Enabled;
-            set => m_Enabled = value;
-        }
-
         /// <summary>
         /// Enabled, alive and on an object active in the hierarchy.
         /// </summary>

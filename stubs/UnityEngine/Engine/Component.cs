@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine
 {
     /// <summary>
-    /// A part of a GameObject; its name and tag are the object's.
+    /// A part of a GameObject; its name is the object's.
     /// </summary>
     public class Component : Object
     {
@@ -25,12 +25,6 @@ namespace UnityEngine
             set => gameObjectRef.name = value;
         }
 
-        public string tag
-        {
-            get => gameObjectRef.tag;
-            set => gameObjectRef.tag = value;
-        }
-
         /// <summary>
         /// Runs once when the object is first active in the scene; MonoBehaviour calls Awake here.
         /// </summary>
@@ -48,8 +42,6 @@ namespace UnityEngine
         public T GetComponent<T>() => gameObjectRef.GetComponent<T>();
 
         public Component GetComponent(Type type) => gameObjectRef.GetComponent(type);
-
-        public T[] GetComponents<T>() => gameObjectRef.GetComponents<T>();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObjectRef.GetComponentsInChildren<T>(includeInactive);
 

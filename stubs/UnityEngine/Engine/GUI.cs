@@ -22,11 +22,5 @@ namespace UnityEngine
     /// </summary>
     public sealed class GUILayoutOption
     {
-        internal readonly float maxWidth;
-
-        internal GUILayoutOption(float maxWidth)
-        {
-            this.maxWidth = maxWidth;
-        }
     }
 }

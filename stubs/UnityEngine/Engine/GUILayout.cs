@@ -87,6 +87,6 @@ namespace UnityEngine
         {
         }
 
-        public static GUILayoutOption MaxWidth(float maxWidth) => new GUILayoutOption(maxWidth);
+        public static GUILayoutOption MaxWidth(float maxWidth) => new GUILayoutOption();
     }
 }

@@ -127,13 +127,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => Array.Find(components.ToArray(), c => type.IsInstanceOfType(c) && !c.destroyed);
 
-        public T[] GetComponents<T>()
-        {
-            List<T> found = new List<T>();
-            Collect(found, false, true);
-            return found.ToArray();
-        }
-
         /// <summary>
         /// The T of this object and its descendants, depth first, this object first.
         /// </summary>

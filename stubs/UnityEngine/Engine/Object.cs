@@ -37,19 +37,7 @@ namespace UnityEngine
         /// A copy of the original: a GameObject is copied with its children and components, and
         /// its behaviours wake.
         /// </summary>
-        public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false);
-
-        /// <summary>
-        /// A copy placed under parent; worldPositionStays keeps its world position, otherwise its
-        /// local values are kept.
-        /// </summary>
-        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays = false)
-            => Cloner.Instantiate(original, parent, worldPositionStays);
-
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false);
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays = false) where T : Object
-            => (T)Cloner.Instantiate(original, parent, worldPositionStays);
 
         /// <summary>
         /// False for null and for a destroyed object.

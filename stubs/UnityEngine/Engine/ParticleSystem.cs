@@ -32,12 +32,6 @@ namespace UnityEngine
                 get => system.loop;
                 set => system.loop = value;
             }
-
-            public float duration
-            {
-                get => system.duration;
-                set => system.duration = value;
-            }
         }
 
         public MainModule main => new MainModule(this);

@@ -137,12 +137,6 @@ namespace UnityEngine
             set => localEulerAngles = parentTransform is null ? value : value - parentTransform.eulerAngles;
         }
 
-        public Quaternion rotation
-        {
-            get => Quaternion.Euler(eulerAngles);
-            set => eulerAngles = value.eulerAngles;
-        }
-
         /// <summary>
         /// The children, in sibling order.
         /// </summary>

@@ -1,27 +1,15 @@
-// Stand-in for the Unity engine: Quaternion, a rotation (kept here as its euler angles).
+// Stand-in for the Unity engine: Quaternion, a rotation; the stand-in keeps none, only the euler
+// angle wrapping that Transform uses.
 using System;
 
 namespace UnityEngine
 {
     /// <summary>
-    /// A rotation, held as euler angles in degrees, each in [0, 360).
+    /// A rotation; euler angles are in degrees, each in [0, 360).
     /// </summary>
     [Serializable]
     public struct Quaternion
     {
-        [SerializeField]
-        private Vector3 euler;
-
-        public static Quaternion Euler(Vector3 angles) => new Quaternion { euler = NormalizeEuler(angles) };
-
-        public static Quaternion Euler(float x, float y, float z) => Euler(new Vector3(x, y, z));
-
-        public Vector3 eulerAngles
-        {
-            get => euler;
-            set => euler = NormalizeEuler(value);
-        }
-
         /// <summary>
         /// Each angle brought into [0, 360).
         /// </summary>
@@ -33,7 +21,5 @@ namespace UnityEngine
             a = a < 0f ? a + 360f : a;
             return a >= 359.99999f ? 0f : a;
         }
-
-        public override string ToString() => "Euler" + euler;
     }
 }

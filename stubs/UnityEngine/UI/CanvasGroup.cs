@@ -10,8 +10,6 @@ namespace UnityEngine
         private float m_Alpha = 1f;
         [SerializeField]
         private bool m_Interactable = true;
-        [SerializeField]
-        private bool m_BlocksRaycasts = true;
 
         public float alpha
         {
@@ -23,12 +21,6 @@ namespace UnityEngine
         {
             get => m_Interactable;
             set => m_Interactable = value;
-        }
-
-        public bool blocksRaycasts
-        {
-            get => m_BlocksRaycasts;
-            set => m_BlocksRaycasts = value;
         }
     }
 }

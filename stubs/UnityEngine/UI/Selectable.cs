@@ -28,7 +28,7 @@ namespace UnityEngine.UI
             for (Transform t = transform; m_Interactable && t is not null; t = t.parentTransform)
             {
                 CanvasGroup group = t.GetComponent<CanvasGroup>();
-                if (group && (!group.interactable || !group.blocksRaycasts))
+                if (group && !group.interactable)
                 {
                     return false;
                 }

@@ -1,17 +1,14 @@
-// Stand-in for the Unity engine: Behaviour, a component that can be enabled and disabled.
+// Stand-in for the Unity engine: Behaviour, a component that runs while its object is active.
 namespace UnityEngine
 {
     /// <summary>
-    /// A component with an enabled flag.
+    /// A component that counts as enabled while it lives on an object active in the hierarchy.
     /// </summary>
     public class Behaviour : Component
     {
-        [SerializeField]
-        private bool m_Enabled = true;
-
         /// <summary>
-        /// Enabled, alive and on an object active in the hierarchy.
+        /// Alive and on an object active in the hierarchy.
         /// </summary>
-        public bool isActiveAndEnabled => m_Enabled && !destroyed && gameObjectRef.activeInHierarchy;
+        public bool isActiveAndEnabled => !destroyed && gameObjectRef.activeInHierarchy;
     }
 }

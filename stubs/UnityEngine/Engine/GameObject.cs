@@ -135,7 +135,7 @@ namespace UnityEngine
             List<T> found = new List<T>();
             if (includeInactive || activeInHierarchy)
             {
-                Collect(found, true, includeInactive);
+                Collect(found, includeInactive);
             }
             return found.ToArray();
         }
@@ -156,7 +156,7 @@ namespace UnityEngine
             return default(T);
         }
 
-        private void Collect<T>(List<T> found, bool children, bool includeInactive)
+        private void Collect<T>(List<T> found, bool includeInactive)
         {
             foreach (Component c in components)
             {
@@ -165,12 +165,12 @@ namespace UnityEngine
                     found.Add(t);
                 }
             }
-            for (int i = 0; children && i < transform.children.Count; i++)
+            for (int i = 0; i < transform.children.Count; i++)
             {
                 Transform child = transform.children[i];
                 if (includeInactive || child.gameObjectRef.activeFlag)
                 {
-                    child.gameObjectRef.Collect(found, true, includeInactive);
+                    child.gameObjectRef.Collect(found, includeInactive);
                 }
             }
         }

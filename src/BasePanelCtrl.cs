@@ -57,6 +57,11 @@ public class BasePanelCtrl : MonoBehaviour
     /// </summary>
     private bool isShow;
 
+    /// <summary>
+    /// 淡出后关闭面板的协程，重新打开时停掉
+    /// </summary>
+    private Coroutine closing;
+
     public bool IsOpen
     {
         get { return isShow; }
@@ -371,12 +376,20 @@ public class BasePanelCtrl : MonoBehaviour
     /// </summary>
     public virtual void Open(bool handlerEnable = true)
     {
+        if (closing != null)
+        {
+            StopCoroutine(closing);
+            closing = null;
+            IsOpen = false;
+        }
         if (IsOpen)
             return;
         AttachInterceptMask(transform);
         OpenPanel();
         if (handlerEnable)
             FadeIn();
+        else if (FadeMask)
+            UiUtil.SetAlpha(FadeMask, 0);
     }
     
     /// <summary>
@@ -402,7 +415,7 @@ public class BasePanelCtrl : MonoBehaviour
         if (handlerDisable)
         {
             FadeOut();
-            StartCoroutine(Run());
+            closing = StartCoroutine(Run());
             return;
         }
         //实际关闭窗口时做的事情
@@ -411,6 +424,7 @@ public class BasePanelCtrl : MonoBehaviour
         IEnumerator Run()
         {
             yield return new WaitForSeconds(fadeDuration);
+            closing = null;
             closeSelf(isDestroySelf);
         }
     }
@@ -467,7 +481,7 @@ public class BasePanelCtrl : MonoBehaviour
         go.transform.localPosition = Vector3.zero;
         go.transform.localScale = Vector3.one;
         //自动链接资源里面需要控制的组件
-        GetAll<Transform>(go);
+        GetAll<Component>(go);
         return go;
     }
 
@@ -476,7 +490,7 @@ public class BasePanelCtrl : MonoBehaviour
     /// </summary>
     public virtual void DestroyPanel(GameObject go)
     {
-        removeAll<Transform>(go);
+        removeAll<Component>(go);
         Destroy(go);
     }
 

@@ -134,7 +134,7 @@ public class BasePopupPanelCtrl : ProjBasePanelCtrl
         float animationTime = 1f;
 
         currClue.DOScale(0, animationTime);
-        currClue.DOLocalMove(imgFund.localPosition, animationTime).onComplete = () =>
+        currClue.DOMove(imgFund.position, animationTime).onComplete = () =>
         {
             Close(false, false);
         };

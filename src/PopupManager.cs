@@ -57,6 +57,6 @@ public class PopupBase
 
     protected virtual void OnCloseClicked()
     {
-        CloseView();
+        PopupManager.Instance.Close(this);
     }
 }

@@ -47,6 +47,15 @@ namespace DG.Tweening
             });
         }
 
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
+        {
+            return Start(target, duration, () =>
+            {
+                Vector3 from = target.position;
+                return p => target.position = from + (endValue - from) * p;
+            });
+        }
+
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
             return Start(target, duration, () =>

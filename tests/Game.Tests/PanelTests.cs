@@ -57,7 +57,7 @@ namespace Game.Tests
             AtStage02();
             World.Click("Stage02/btnPainting");
             Transform note = World.Find("Item013", "note");
-            Vector3 clue = World.Find("Misc", "btn_clue").localPosition;
+            Vector3 clue = World.Find("Misc", "btn_clue").position;
 
             string heard = Printed(() =>
             {
@@ -67,12 +67,12 @@ namespace Game.Tests
             Assert.Single(Regex.Matches(heard, "♪ Audio/close"));
             Assert.True(IsOpen("Item013"));
             Assert.InRange(note.localScale.x, 0.01f, 0.99f);
-            Assert.InRange(note.localPosition.x, 1f, clue.x - 1f);
+            Assert.InRange(note.position.x, 1f, clue.x - 1f);
 
             PlayerLoop.Run(1);
             Assert.False(IsOpen("Item013"));
             Assert.Equal(Vector3.zero, note.localScale);
-            Assert.Equal(clue, note.localPosition);
+            Assert.Equal(clue, note.position);
         }
 
         [Fact]
@@ -193,6 +193,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AStageReopenedWhileFadingOutStaysOpenAndOpensClearWithoutAFade()
+        {
+            World.NewGame();
+            ProjBasePanelCtrl stage = PanelManager.Instance.GetPanel("Stage01");
+            Program.Click("NavPanel/btnGotoNext");
+            World.Click("NavPanel/btnGotoPre");
+            PlayerLoop.Run(1);
+            Assert.True(Shown("Stage01", "btnBox"));
+            Assert.Equal(0f, stage.FadeMask.color.a);
+            Assert.False(IsOpen("Stage02"));
+
+            stage.Close();
+            PlayerLoop.Run(2);
+            stage.Open(false);
+            Assert.Equal(0f, stage.FadeMask.color.a);
+        }
+
+        [Fact]
         public void AStageWithOnlyAParentShowsOnlyTheParentArrow()
         {
             World.NewGame();
@@ -275,6 +293,9 @@ namespace Game.Tests
             Assert.Collection(popup.FindAllCached<Transform>("btnClose"),
                 own => Assert.Same(popup.transform, own.parent),
                 added => Assert.Same(fresh.transform, added.parent));
+            Assert.Collection(popup.FindAllCached<Button>("btnClose"),
+                own => Assert.Same(popup.transform, own.transform.parent),
+                added => Assert.Same(fresh.transform, added.transform.parent));
         }
     }
 }

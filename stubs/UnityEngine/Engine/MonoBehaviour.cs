@@ -48,6 +48,8 @@ namespace UnityEngine
             return co;
         }
 
+        public void StopCoroutine(Coroutine routine) => routine.done = true;
+
         public void StopAllCoroutines() => Coroutine.Running.ForEach(co => co.done |= co.owner == this);
     }
 }

@@ -249,6 +249,7 @@ public partial class NetworkClient : Singleton<NetworkClient>
                 mClient = mAsyncClient;
                 mAsyncClient = null;
                 mConnectResult = null;
+                Close();
                 return;
             }
             
@@ -260,6 +261,8 @@ public partial class NetworkClient : Singleton<NetworkClient>
                 mConnectResult = null;
                 if (!mClient.Connected)
                 {
+                    Close();
+                    Debug.LogWarning("connect to " + mGameServerAddress + ":" + mGameServerPort + " failed");
                     return;
                 }
 

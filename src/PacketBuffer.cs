@@ -43,7 +43,7 @@ public class PacketBuffer
 
         public PacketBuffer(byte[] bytes)
         {
-            ms = new MemoryStream(bytes);
+            ms = new MemoryStream(bytes, 0, bytes.Length, true, true);
             //将内存流添加到二进制读写去中
             write = new BinaryWriter(ms);
             reader = new BinaryReader(ms);

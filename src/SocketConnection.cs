@@ -67,6 +67,8 @@ public class SocketConnection : Singleton<SocketConnection>
         }
         catch (Exception)
         {
+            socket.Close();
+            throw;
         }
         
     }
@@ -105,6 +107,7 @@ public class SocketConnection : Singleton<SocketConnection>
         }
         catch (Exception e)
         {
+            Debug.LogException(e);
             socket.Close();
         }
        
@@ -197,6 +200,7 @@ public class SocketConnection : Singleton<SocketConnection>
         }
         catch (Exception)
         {
+            throw;
         }
 
     }

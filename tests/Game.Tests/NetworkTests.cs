@@ -53,6 +53,50 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SocketConnectionWithNoServerThrowsTheConnectError()
+        {
+            server.Stop();
+
+            Exception e = Record.Exception(() => World.Fresh<SocketConnection>());
+
+            Assert.IsType<SocketException>(e?.GetBaseException());
+        }
+
+        [Fact]
+        public void NetworkClientThatCannotConnectSaysSoAndStops()
+        {
+            server.Stop();
+            client = World.Fresh<NetworkClient>();
+            client.Init("127.0.0.1", Port, NetworkClient.ServerRole.Gate);
+
+            string printed = World.Printed(() => RunUntil(() => !client.isEnabled, "the client stopped"));
+
+            Assert.Contains("connect to 127.0.0.1:" + Port + " failed", printed);
+        }
+
+        [Fact]
+        public void APausedNetworkClientWhoseConnectTimesOutStops()
+        {
+            server.Stop();
+            TcpListener peer = new TcpListener(IPAddress.Loopback, Port);
+            peer.Start(0);
+            TcpClient queued = new TcpClient("127.0.0.1", Port);
+            try
+            {
+                client = World.Fresh<NetworkClient>();
+                client.isPaused = true;
+                client.Init("127.0.0.1", Port, NetworkClient.ServerRole.Gate);
+
+                RunUntil(() => !client.isEnabled, "the connect timed out and the client stopped");
+            }
+            finally
+            {
+                queued.Close();
+                peer.Stop();
+            }
+        }
+
+        [Fact]
         public void NetworkClientConnectsAndItsPingComesBackAsPacketZero()
         {
             StartClient(false);
@@ -163,6 +207,12 @@ namespace Game.Tests
             Assert.Equal((-5, (byte)200, true, 1.25, 2.5f, long.MaxValue, "密室 room"), (i, b, flag, d, f, l, s));
             Assert.Equal(new byte[] { 1, 2 }, bytes);
             Assert.False(buffer.HasRemaining);
+        }
+
+        [Fact]
+        public void PacketBufferMadeFromBytesGivesThemBack()
+        {
+            Assert.Equal(new byte[] { 1, 2, 3 }, new PacketBuffer(new byte[] { 1, 2, 3 }).ToArray());
         }
 
         [Fact]

@@ -39,7 +39,8 @@ public class BasePzlPanelCtrl : BasePopupPanelCtrl
     private void OnClickConfirm()
     {
         var currName = gameObject.name;
-        Singleton<ConfigRepository>.Instance.TryGetPuzzle(currName, out PuzzleCOData pzlData);
+        var ret = Singleton<ConfigRepository>.Instance.TryGetPuzzle(currName, out PuzzleCOData pzlData);
+        if (!ret) return;
 
         var currIdx = pzlData.CurrPhase;           // 谜题的当前阶段
         var maxPhase = pzlData.PhaseNum;           // 谜题的最大阶段
@@ -150,7 +151,7 @@ public class BasePzlPanelCtrl : BasePopupPanelCtrl
 
                 var btnAnqiIdx = btnInfo.InitValue;
                 var btnSelectObj = GetComponent<Button>(btnInfo.BtnName);
-                if (!btnSelectObj) return;
+                if (!btnSelectObj) continue;
 
                 PuzzleUtil.InitPzlButton(btnSelectObj, btnAnqiIdx, defaultClickAnimation, defaultSpriteFilePath, defaultStateImagesPath);
             }
@@ -181,8 +182,12 @@ public class BasePzlPanelCtrl : BasePopupPanelCtrl
             return;
         }
 
-        Singleton<PuzzleManager>.Instance.GetPuzzleHandler(this.pzlType)
-            .ResetState(this);
+        // A panel with no puzzle entry has no handler to reset.
+        if (!string.IsNullOrEmpty(pzlType))
+        {
+            Singleton<PuzzleManager>.Instance.GetPuzzleHandler(this.pzlType)
+                .ResetState(this);
+        }
 
         base.Close(isClose, isDestroy);
     }

@@ -401,10 +401,12 @@ public class ButtonActions : Singleton<ButtonActions>
         PanelUtils.ResolveTarget(parent, button, args[0].Trim(),
          out ProjBasePanelCtrl basePanel, out Transform obj);
 
+        if (!obj)
+            return;
         Image img = obj.GetComponent<Image>();
-        int r = int.Parse(args[1].Trim());
-        int g = int.Parse(args[2].Trim());
-        int b = int.Parse(args[3].Trim());
+        float r = float.Parse(args[1].Trim());
+        float g = float.Parse(args[2].Trim());
+        float b = float.Parse(args[3].Trim());
         img.color = new Color(r, g, b);
     }
 
@@ -874,6 +876,8 @@ public class ButtonActions : Singleton<ButtonActions>
         {
             PanelUtils.ResolveTarget(parent, button, prefixNames[i].Trim(), out ProjBasePanelCtrl basePanel, out Transform obj);
             string imgName = imageNames[i].Trim();
+            if (!obj)
+                continue;
 
             obj.GetComponent<Image>().sprite = ResourceLoader.Instance.GetOriginalAsset<Sprite>(imgName);
             GameData2.SetChangedObj(basePanel.name, obj.name, "4-" + imgName);

@@ -92,7 +92,7 @@ public class RotatePuzzleHandler : Singleton<RotatePuzzleHandler>, IPuzzleHandle
                         realVal = values[i - 1];
                         idx = i - 1;
                         if (!this.CanMove(ppc_, btnData_)) {
-                            idx = i + 1;
+                            idx = (i + 1) % values.Length;
                             realVal = values[idx];
                             flag = !flag;
                         }

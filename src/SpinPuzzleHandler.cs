@@ -24,17 +24,22 @@ public class SpinPuzzleHandler : Singleton<SpinPuzzleHandler>, IPuzzleHandler {
             return;
         }
         this.puzzleManager.SetState(key, num2);
-        // Always turns clockwise, whatever the direction.
-        this.RotateIcon(button, value.Length);
+        // Turns clockwise forward and counter-clockwise backward, as the stored value steps.
+        this.RotateIcon(button, value.Length, btnData.IsBackward);
         if (!manualCheck) {
             this.AdvancePhase(phase, button, panel, puzzle);
         }
     }
 
-    private void RotateIcon(Button button, int allValCount) {
+    private void RotateIcon(Button button, int allValCount, bool isBackward) {
         float d = 360f / allValCount;
         Transform child = button.transform.GetChild(0);
-        child.eulerAngles -= new Vector3(0f, 0f, d);
+        if (isBackward) {
+            child.eulerAngles += new Vector3(0f, 0f, d);
+        }
+        else {
+            child.eulerAngles -= new Vector3(0f, 0f, d);
+        }
     }
 
     public void AdvancePhase(int phase, Button button, BasePzlPanelCtrl panel, PuzzleCOData puzzle) {

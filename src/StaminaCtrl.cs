@@ -155,16 +155,16 @@ public class StaminaCtrl : ProjBasePanelCtrl
             elapsedSeconds += tempSeconds;
             UpdateTimeUI(tempSeconds);
 
-            // While stamina is full, elapsed time keeps growing and is paid out in one lump once
-            // stamina drops below max.
+            // While stamina is full, each period passes without a point, so a point used then
+            // comes back when the countdown next starts again.
             if (elapsedSeconds >= seconds)
             {
                 if (Stamina < MaxStamina)
                 {
                     int amount = elapsedSeconds / seconds;
                     AddStamina(amount);
-                    elapsedSeconds = 0;
                 }
+                elapsedSeconds = 0;
             }
             yield return second;
         }

@@ -26,14 +26,14 @@ public class VignetteEffect
             }
             else if (renderers[i] is SpriteRenderer)
             {
-                var col = renderers[i].material.color * 5;
+                var col = renderers[i].material.color * intensity;
                 col.a = 1;
                 renderers[i].material.color = col;
             }
         }
 
-        // RestoreRoutine has to undo the change with the same intensity. For the _Color path the
-        // restore uses its reciprocal.
+        // RestoreRoutine has to undo the change with the same intensity. For the _Color and sprite
+        // paths the restore uses its reciprocal.
         MonoLizer.Instance.StartRoutine(RestoreRoutine(renderers, intensity, onComplete));
     }
     static IEnumerator RestoreRoutine(Renderer[] renderers, float intensity, UnityAction onComplete = null)
@@ -42,9 +42,8 @@ public class VignetteEffect
 
         for (int i = 0; i < renderers.Length; i++)
         {
-            // A destroyed renderer stops the restore loop, so later renderers stay brightened and
-            // onComplete never fires.
-            if (!renderers[i]) yield break;
+            // A destroyed renderer is skipped; the others are still restored and onComplete fires.
+            if (!renderers[i]) continue;
 
             if (renderers[i] is MeshRenderer || renderers[i] is SkinnedMeshRenderer)
             {
@@ -60,10 +59,10 @@ public class VignetteEffect
                     UiUtil.ModifyColorIntensity(renderers[i].material, defaultIntensity);
                 }
             }
-            else
+            else if (renderers[i] is SpriteRenderer)
             {
-                // Non-mesh renderers are reset to white rather than to their earlier colour.
-                renderers[i].material.color = Color.white;
+                // The rgb goes back to its earlier colour; the alpha stays at the 1 the tint set.
+                UiUtil.ModifyColorIntensity(renderers[i].material, 1 / intensity);
             }
         }
 

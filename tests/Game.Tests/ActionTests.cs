@@ -45,6 +45,16 @@ namespace Game.Tests
             Assert.Equal(new Color(1, 0, 0), World.Find("Lab", "bottle").GetComponent<Image>().color);
         }
 
+        [Fact]
+        public void ChangeColorTakesFractionalChannels()
+        {
+            EnterLab();
+
+            ButtonActions.Instance.ChangeColor(World.Panel<ProjBasePanelCtrl>("Lab"), null, "bottle,1,0.5,0.25");
+
+            Assert.Equal(new Color(1, 0.5f, 0.25f), World.Find("Lab", "bottle").GetComponent<Image>().color);
+        }
+
         [Theory]
         [InlineData("btnSwitch", "The switch is stuck on.")]
         [InlineData("btnLever", "The lever will not move back.")]

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -112,12 +113,35 @@ namespace Game.Tests
 
             Assert.Equal(2, mesh.material.GetFloat("_ColorIntensity"));
             Near(new Color(0.4f, 0.8f, 0.2f, 1), skin.material.color);
-            Near(new Color(0.5f, 0.5f, 0.5f, 1), sprite.material.color);
+            Near(new Color(0.2f, 0.2f, 0.2f, 1), sprite.material.color);
             Assert.False(done);
             PlayerLoop.Frame();
             Assert.Equal(1, mesh.material.GetFloat("_ColorIntensity"));
             Near(new Color(0.2f, 0.4f, 0.1f, 1), skin.material.color);
-            Near(Color.white, sprite.material.color);
+            Near(new Color(0.1f, 0.1f, 0.1f, 1), sprite.material.color);
+            Assert.True(done);
+        }
+
+        [Fact]
+        public void TintRestoresTheOthersAndCompletesWhenOneRendererIsGone()
+        {
+            SpriteRenderer gone = new GameObject("gone").AddComponent<SpriteRenderer>();
+            SkinnedMeshRenderer skin = new GameObject("skin").AddComponent<SkinnedMeshRenderer>();
+            skin.material.color = new Color(0.2f, 0.4f, 0.1f, 1);
+            bool done = false;
+            IEnumerator TintThenDestroy()
+            {
+                yield return null;
+                VignetteEffect.TintRenderers(new Renderer[] { gone, skin }, 2, () => done = true);
+                Object.Destroy(gone.gameObject);
+            }
+            MonoLizer.Instance.StartRoutine(TintThenDestroy());
+
+            PlayerLoop.Frame();
+            Assert.False(gone);
+            PlayerLoop.Frame();
+
+            Near(new Color(0.2f, 0.4f, 0.1f, 1), skin.material.color);
             Assert.True(done);
         }
 

@@ -154,6 +154,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RotateBlockedGoingBackFromTheLastValueStepsOnToTheFirst()
+        {
+            EnterRoom();
+            World.Click("PuzzleRoom/btnMachine");
+            ConfigRepository.Instance.GetPuzzleButtonsByPuzzle("Puzzle111", out List<PuzzleBtnCOData> buttons);
+            buttons.Find(b => b.BtnName == "btnGear").IsBackward = true;
+            PuzzleManager.Instance.StoreState("Puzzle111_btnGear", 3);
+
+            World.Click("Puzzle111/btnGear");
+
+            Assert.Equal(0, PuzzleManager.Instance.GetState("Puzzle111_btnGear"));
+            Assert.Equal(-50f, World.Find("Puzzle111", "gear").localPosition.x, 1);
+        }
+
+        [Fact]
         public void AnAltarSlotCountsTheValueOfTheGemUsedOnIt()
         {
             EnterRoom();

@@ -77,6 +77,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TimeSpentFullIsNotPaidOutAfterAClick()
+        {
+            StaminaCtrl stamina = NewGameInStage02();
+            PlayerLoop.Run(650);
+
+            World.Click("Stage02/btnCandle");
+            PlayerLoop.Run(5);
+
+            Assert.Equal(17, stamina.Stamina);
+        }
+
+        [Fact]
         public void TheMeterStaysWithinZeroAndItsMaximum()
         {
             StaminaCtrl stamina = NewGameInStage02();

@@ -14,11 +14,11 @@ public class ButtonActions : Singleton<ButtonActions>
     /// <summary>
     /// Must run before any click is handled, since both dictionaries are only filled here.
     /// </summary>
-    public void LoadDictionaries(bool isNew)
+    public void LoadDictionaries(bool keepSaved)
     {
         // 初始化 有讀檔過
-        passStage = GameData2.GetBtnStates(isNew);
-        propValue = GameData2.GetBtnValues(isNew);
+        passStage = GameData2.GetBtnStates(keepSaved);
+        propValue = GameData2.GetBtnValues(keepSaved);
     }
 
     /// <summary>
@@ -122,21 +122,16 @@ public class ButtonActions : Singleton<ButtonActions>
                 }
             }
 
-            string nextAct = "";
-            if (i + 1 < actions.Length)
-            {
-                nextAct = actions[i + 1];
-            }
             if (nowAct.StartsWith("UseItem"))
             {
                 string act = nowAct.Replace("UseItem", "");
                 string prop = "";
-                string text = "";
+                string failActions = "";
                 // "UseItemFail(...)" carries a bracketed failure list and no item name. Any other
                 // suffix is the item name, and the failure list is then empty.
                 if (act.Contains("Fail"))
                 {
-                    text = act.Replace("Fail", "");
+                    failActions = act.Replace("Fail", "");
                 }
                 else
                 {
@@ -146,7 +141,7 @@ public class ButtonActions : Singleton<ButtonActions>
 
                 if (isUsePzl)
                     continue;
-                yield return ExecuteActionList(text, btn, parent, basedata);
+                yield return ExecuteActionList(failActions, btn, parent, basedata);
             }
             else
             {
@@ -216,9 +211,7 @@ public class ButtonActions : Singleton<ButtonActions>
         {
             if (FlagState.IsEmpty)
             {
-                bool isSetFirst = basedata.ChildOnly;
-                string[] objsName = basedata.TargetToShow;
-                ShowElements(parent, btn, objsName, isSetFirst, act.Replace("Show", ""));
+                ShowElements(parent, btn, basedata.TargetToShow, basedata.ChildOnly, act.Replace("Show", ""));
             }
             else
             {
@@ -229,9 +222,7 @@ public class ButtonActions : Singleton<ButtonActions>
         {
             if (FlagState.IsEmpty)
             {
-                bool isSetFirst = basedata.ChildOnly;
-                string[] objsName = basedata.TargetToHide;
-                HideElements(parent, btn, objsName, isSetFirst, act.Replace("Hide", ""));
+                HideElements(parent, btn, basedata.TargetToHide, basedata.ChildOnly, act.Replace("Hide", ""));
             }
             else
             {
@@ -242,9 +233,7 @@ public class ButtonActions : Singleton<ButtonActions>
         {
             if (FlagState.IsEmpty)
             {
-                bool isSetFirst = basedata.ChildOnly;
-                string[] objsName = basedata.TargetToDestroy;
-                DestroyElements(parent, btn, objsName, isSetFirst, act.Replace("Destroy", ""));
+                DestroyElements(parent, btn, basedata.TargetToDestroy, basedata.ChildOnly, act.Replace("Destroy", ""));
             }
             else
             {
@@ -417,15 +406,15 @@ public class ButtonActions : Singleton<ButtonActions>
     public int GetItemCount(string key)
     {
         // Reading a missing key inserts it with count 0. That insert is not saved here.
-        int check;
+        int count;
 
-        if (!propValue.TryGetValue(key, out check))
+        if (!propValue.TryGetValue(key, out count))
         {
             propValue[key] = 0;
-            check = 0;
+            count = 0;
         }
 
-        return check;
+        return count;
     }
 
     /// <summary>
@@ -447,8 +436,7 @@ public class ButtonActions : Singleton<ButtonActions>
         }
 
         string key = PanelUtils.JoinWithUnderscore(basePanelName, btnName);
-        int count = int.Parse(args[1]);
-        SetItemCount(key, count);
+        SetItemCount(key, int.Parse(args[1]));
     }
 
     /// <summary>
@@ -472,15 +460,15 @@ public class ButtonActions : Singleton<ButtonActions>
     {
         PopupPanel("", nowText);
     }
-    public void PopupPanel(string titleText, string contentText)
+    public void PopupPanel(string panelName, string nowText)
     {
         // Inline text wins over the configured panel name, with spaces stripped.
-        if (!string.IsNullOrEmpty(contentText))
+        if (!string.IsNullOrEmpty(nowText))
         {
-            titleText = PanelUtils.StripSpaces(contentText);
+            panelName = PanelUtils.StripSpaces(nowText);
         }
 
-        PanelManager.Instance.GetPanel(titleText, PanelLayer.Message).Open(true);
+        PanelManager.Instance.GetPanel(panelName, PanelLayer.Message).Open(true);
     }
 
     /// <summary>
@@ -549,16 +537,15 @@ public class ButtonActions : Singleton<ButtonActions>
 
         for (int i = 0; i < pressNames.Length; i++)
         {
-            string pressName_ = pressNames[i];
+            string targetName = pressNames[i];
             string basePanelName;
             string btnName;
             // Each target name is resolved relative to the current panel and button before the key
             // is built.
-            PanelUtils.SplitPath(parentName, pressName, pressName_, out basePanelName, out btnName);
+            PanelUtils.SplitPath(parentName, pressName, targetName, out basePanelName, out btnName);
             string key = PanelUtils.JoinWithUnderscore(basePanelName, btnName);
 
-            int check = int.Parse(nums[i]);
-            passStage[key] = check;
+            passStage[key] = int.Parse(nums[i]);
         }
 
         // All states are saved once, after every key has been set.
@@ -706,28 +693,28 @@ public class ButtonActions : Singleton<ButtonActions>
     }
     public void ShowText(string tipText, string tipUnusable, string tipUsed, string nowText)
     {
-        string text = "";
+        string tip = "";
         // Priority is TipText, then TipUnusable, then TipUsed, and non-empty inline text overrides
         // all three. None of the three may be null, because each is trimmed.
         if (tipText.Trim().Length > 0)
         {
-            text = tipText;
+            tip = tipText;
         }
         else if (tipUnusable.Trim().Length > 0)
         {
-            text = tipUnusable;
+            tip = tipUnusable;
         }
         else if (tipUsed.Trim().Length > 0)
         {
-            text = tipUsed;
+            tip = tipUsed;
         }
 
         if (!string.IsNullOrEmpty(nowText))
         {
-            text = PanelUtils.StripSpaces(nowText).Trim();
+            tip = PanelUtils.StripSpaces(nowText).Trim();
         }
 
-        PanelManager.Instance.GetPanelOf<TipPanelCtrl>(PanelLayer.Message).ShowTip(text);
+        PanelManager.Instance.GetPanelOf<TipPanelCtrl>(PanelLayer.Message).ShowTip(tip);
     }
 
     /// <summary>
@@ -736,11 +723,11 @@ public class ButtonActions : Singleton<ButtonActions>
     /// <param name="parent"></param>
     /// <param name="button"></param>
     /// <param name="nowText"></param>
-    public void ShowElements(ProjBasePanelCtrl parent, Button button, bool isSetFirst, string nowText)
+    public void ShowElements(ProjBasePanelCtrl parent, Button button, bool childOnly, string nowText)
     {
-        ShowElements(parent, button, null, isSetFirst, nowText);
+        ShowElements(parent, button, null, childOnly, nowText);
     }
-    public void ShowElements(ProjBasePanelCtrl parent, Button button, string[] objsName, bool isSetFirst, string nowText)
+    public void ShowElements(ProjBasePanelCtrl parent, Button button, string[] objsName, bool childOnly, string nowText)
     {
         if (!string.IsNullOrEmpty(nowText))
         {
@@ -749,15 +736,15 @@ public class ButtonActions : Singleton<ButtonActions>
                 objsName = PanelUtils.StripSpaces(nowText).Split(new char[] { ',' });
         }
 
-        foreach (var nowPanelName in objsName)
+        foreach (var targetName in objsName)
         {
-            PanelUtils.ResolveTarget(parent, button, nowPanelName.Trim(), out ProjBasePanelCtrl basePanel, out Transform obj);
+            PanelUtils.ResolveTarget(parent, button, targetName.Trim(), out ProjBasePanelCtrl basePanel, out Transform obj);
 
             if (obj)
             {
                 // With ChildOnly set, only direct children of the pressed button are affected, so
                 // the button must not be null.
-                if (isSetFirst && obj.parent != button.transform)
+                if (childOnly && obj.parent != button.transform)
                     continue;
 
                 obj.gameObject.SetActive(true);
@@ -774,11 +761,11 @@ public class ButtonActions : Singleton<ButtonActions>
     /// <param name="parent"></param>
     /// <param name="button"></param>
     /// <param name="nowText"></param>
-    public void HideElements(ProjBasePanelCtrl parent, Button button, bool isSetFirst, string nowText)
+    public void HideElements(ProjBasePanelCtrl parent, Button button, bool childOnly, string nowText)
     {
-        HideElements(parent, button, null, isSetFirst, nowText);
+        HideElements(parent, button, null, childOnly, nowText);
     }
-    public void HideElements(ProjBasePanelCtrl parent, Button button, string[] objsName, bool isSetFirst, string nowText)
+    public void HideElements(ProjBasePanelCtrl parent, Button button, string[] objsName, bool childOnly, string nowText)
     {
         if (!string.IsNullOrEmpty(nowText))
         {
@@ -786,13 +773,13 @@ public class ButtonActions : Singleton<ButtonActions>
                 objsName = PanelUtils.StripSpaces(nowText).Split(new char[] { ',' });
         }
 
-        foreach (var nowPanelName in objsName)
+        foreach (var targetName in objsName)
         {
-            PanelUtils.ResolveTarget(parent, button, nowPanelName.Trim(), out ProjBasePanelCtrl basePanel, out Transform obj);
+            PanelUtils.ResolveTarget(parent, button, targetName.Trim(), out ProjBasePanelCtrl basePanel, out Transform obj);
 
             if (obj)
             {
-                if (isSetFirst && obj.parent != button.transform)
+                if (childOnly && obj.parent != button.transform)
                     continue;
 
                 obj.gameObject.SetActive(false);
@@ -807,11 +794,11 @@ public class ButtonActions : Singleton<ButtonActions>
     /// <param name="parent"></param>
     /// <param name="button"></param>
     /// <param name="nowText"></param>
-    public void DestroyElements(ProjBasePanelCtrl parent, Button button, bool isSetFirst, string nowText)
+    public void DestroyElements(ProjBasePanelCtrl parent, Button button, bool childOnly, string nowText)
     {
-        DestroyElements(parent, button, null, isSetFirst, nowText);
+        DestroyElements(parent, button, null, childOnly, nowText);
     }
-    public void DestroyElements(ProjBasePanelCtrl parent, Button button, string[] objsName, bool isSetFirst, string nowText)
+    public void DestroyElements(ProjBasePanelCtrl parent, Button button, string[] objsName, bool childOnly, string nowText)
     {
         if (!string.IsNullOrEmpty(nowText))
         {
@@ -827,13 +814,13 @@ public class ButtonActions : Singleton<ButtonActions>
             }
         }
 
-        foreach (var nowPanelName in objsName)
+        foreach (var targetName in objsName)
         {
-            PanelUtils.ResolveTarget(parent, button, nowPanelName.Trim(), out ProjBasePanelCtrl basePanel, out Transform obj);
+            PanelUtils.ResolveTarget(parent, button, targetName.Trim(), out ProjBasePanelCtrl basePanel, out Transform obj);
 
             if (obj)
             {
-                if (isSetFirst && obj.parent != button.transform)
+                if (childOnly && obj.parent != button.transform)
                     continue;
                 // Unity defers destruction to the end of the frame, so obj.name is still readable
                 // for the record below.
@@ -850,7 +837,7 @@ public class ButtonActions : Singleton<ButtonActions>
     /// <summary>
     /// Button的Image寫入Resource內的圖檔
     /// </summary>
-    public void ReplaceImage(ProjBasePanelCtrl parent, Button button, string[] prefixNames, string[] imageNames, string text)
+    public void ReplaceImage(ProjBasePanelCtrl parent, Button button, string[] targetNames, string[] imageNames, string text)
     {
         if (!string.IsNullOrEmpty(text))
         {
@@ -861,20 +848,20 @@ public class ButtonActions : Singleton<ButtonActions>
                 return;
             if (text.Contains("?"))
             {
-                prefixNames = PanelUtils.GetPrimaryItems();
+                targetNames = PanelUtils.GetPrimaryItems();
             }
             else
             {
-                prefixNames = setDatas[0].Split(',');
+                targetNames = setDatas[0].Split(',');
             }
             imageNames = setDatas[1].Split(',');
-            if (prefixNames.Length != imageNames.Length)
+            if (targetNames.Length != imageNames.Length)
                 return;
         }
 
-        for (int i = 0; i < prefixNames.Length; i++)
+        for (int i = 0; i < targetNames.Length; i++)
         {
-            PanelUtils.ResolveTarget(parent, button, prefixNames[i].Trim(), out ProjBasePanelCtrl basePanel, out Transform obj);
+            PanelUtils.ResolveTarget(parent, button, targetNames[i].Trim(), out ProjBasePanelCtrl basePanel, out Transform obj);
             string imgName = imageNames[i].Trim();
             if (!obj)
                 continue;

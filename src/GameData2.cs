@@ -57,9 +57,9 @@ public static class GameData2
         }
     }
 
-    private static void CheckIfListNull(ref List<string> dataList, string path)
+    private static void CheckIfListNull(ref List<string> dataList, string key)
     {
-        dataList = PlayerDataStore.GetValue(path, null as List<string>);
+        dataList = PlayerDataStore.GetValue(key, null as List<string>);
         if (dataList == null)
         {
             dataList = new List<string>();
@@ -84,9 +84,9 @@ public static class GameData2
     /// Passing false clears the in-memory states before returning them. Nothing is saved until
     /// SaveBtnStates is called.
     /// </summary>
-    public static Dictionary<string, int> GetBtnStates(bool back)
+    public static Dictionary<string, int> GetBtnStates(bool keepSaved)
     {
-        if (!back)
+        if (!keepSaved)
         {
             state.Clear();
         }
@@ -98,9 +98,9 @@ public static class GameData2
         PlayerDataStore.SetValue("BtnValues", values);
     }
 
-    public static Dictionary<string, int> GetBtnValues(bool back)
+    public static Dictionary<string, int> GetBtnValues(bool keepSaved)
     {
-        if (!back)
+        if (!keepSaved)
         {
             values.Clear();
         }
@@ -120,41 +120,41 @@ public static class GameData2
     /// <summary>
     /// Duplicates are ignored and the list is written back only when it changes.
     /// </summary>
-    public static void AddItem(string getItem)
+    public static void AddItem(string item)
     {
-        if (!oa_items.Contains(getItem))
+        if (!oa_items.Contains(item))
         {
-            oa_items.Add(getItem);
+            oa_items.Add(item);
             PlayerDataStore.SetValue("Items", oa_items);
         }
     }
 
-    public static void RemoveItem(string getItem)
+    public static void RemoveItem(string item)
     {
-        if (oa_items.Contains(getItem))
+        if (oa_items.Contains(item))
         {
-            oa_items.Remove(getItem);
+            oa_items.Remove(item);
             PlayerDataStore.SetValue("Items", oa_items);
         }
     }
 
-    public static void AddSolvedPuzzle(string getItem)
+    public static void AddSolvedPuzzle(string puzzleId)
     {
-        if (!oa_solvedpzls.Contains(getItem))
+        if (!oa_solvedpzls.Contains(puzzleId))
         {
-            oa_solvedpzls.Add(getItem);
+            oa_solvedpzls.Add(puzzleId);
             PlayerDataStore.SetValue("SolvePzls", oa_solvedpzls);
         }
     }
 
-    public static void SetChangedObj(string panelKey, string btnKey, string imgName)
+    public static void SetChangedObj(string panelKey, string btnKey, string change)
     {
         if (!oa_changed.TryGetValue(panelKey, out Dictionary<string, string> panel))
         {
             panel = new Dictionary<string, string>();
             oa_changed[panelKey] = panel;
         }
-        panel[btnKey] = imgName;
+        panel[btnKey] = change;
         PlayerDataStore.SetValue("ChangedObjs", oa_changed);
     }
 
@@ -202,10 +202,10 @@ public static class GameData2
     /// </summary>
     public static int LoadStamina()
     {
-        int value = PlayerPrefs.GetInt("Stamina", -1);
-        int value1 = PlayerDataStore.GetValue("Stamina", -1);
-        if (value < value1) return value;
-        return value1;
+        int prefsStamina = PlayerPrefs.GetInt("Stamina", -1);
+        int storedStamina = PlayerDataStore.GetValue("Stamina", -1);
+        if (prefsStamina < storedStamina) return prefsStamina;
+        return storedStamina;
     }
 
     public static void SetLuiValue(string uiPath)
@@ -223,8 +223,8 @@ public static class GameData2
         return PlayerDataStore.GetValue(key, null as List<string>);
     }
 
-    public static void SaveStringList(string key, List<string> values)
+    public static void SaveStringList(string key, List<string> items)
     {
-        PlayerDataStore.SetValue(key, values);
+        PlayerDataStore.SetValue(key, items);
     }
 }

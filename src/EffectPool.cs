@@ -43,7 +43,7 @@ public class EffectPool
         }
     }
 
-    private static void vfx_SceneUnloaded(Scene current)
+    private static void vfx_SceneUnloaded(Scene scene)
     {
         //场景退出时清空所有缓存
         foreach (var e in vfxCache.Values)

@@ -63,11 +63,11 @@ public class TriggerBox : MonoBehaviour
     /// </summary>
     private void HandleBox()
     {
-        var el = curBg.Replace("(Clone)", "");
+        var bgName = curBg.Replace("(Clone)", "");
         int index;
-        if (!int.TryParse(el.Split('_')[1], out index))
+        if (!int.TryParse(bgName.Split('_')[1], out index))
         {
-            Debug.LogError("获取背景编号错误,背景名称:" + el);
+            Debug.LogError("获取背景编号错误,背景名称:" + bgName);
             return;
         }
         index -= 1;
@@ -77,9 +77,9 @@ public class TriggerBox : MonoBehaviour
         {
             return;
         }
-        el = "bg_" + ((index < 10) ? "0" + index : index.ToString());
-        Transform buttomEmptyBG = bgTrans.Find(el);
-        if (!buttomEmptyBG) buttomEmptyBG = bgTrans.Find(el + "(Clone)");
+        bgName = "bg_" + ((index < 10) ? "0" + index : index.ToString());
+        Transform buttomEmptyBG = bgTrans.Find(bgName);
+        if (!buttomEmptyBG) buttomEmptyBG = bgTrans.Find(bgName + "(Clone)");
         Destroy(buttomEmptyBG.gameObject, 3f);
     }
 }

@@ -55,8 +55,7 @@ public class VignetteEffect
                 {
                     // For example, intensity 2 brightens and 0.5 restores. An intensity of 0 gives
                     // infinity here.
-                    var defaultIntensity = 1 / intensity;
-                    UiUtil.ModifyColorIntensity(renderers[i].material, defaultIntensity);
+                    UiUtil.ModifyColorIntensity(renderers[i].material, 1 / intensity);
                 }
             }
             else if (renderers[i] is SpriteRenderer)
@@ -83,11 +82,9 @@ public class VignetteEffect
         PostProcessVolume postProcessVolume = Camera.main.GetComponent<PostProcessVolume>();
         if (postProcessVolume)
         {
-            Vignette vignette;
             // If the camera has no volume, or the profile has no Vignette, vignette stays null and
             // SetVignetteIntensity throws.
             postProcessVolume.profile.TryGetSettings(out vignette);
-            VignetteEffect.vignette = vignette;
         }
     }
     /// <summary>

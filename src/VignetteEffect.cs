@@ -55,7 +55,8 @@ public class VignetteEffect
                 {
                     // For example, intensity 2 brightens and 0.5 restores. An intensity of 0 gives
                     // infinity here.
-                    UiUtil.ModifyColorIntensity(renderers[i].material, 1 / intensity);
+                    var defaultIntensity = 1 / intensity;
+                    UiUtil.ModifyColorIntensity(renderers[i].material, defaultIntensity);
                 }
             }
             else if (renderers[i] is SpriteRenderer)

@@ -20,8 +20,8 @@ public class ItemUsageManager : Singleton<ItemUsageManager> {
 
 
 
-    public void ApplyItem(string label, int id) {
-        this.ApplyItemEffect("", label, id);
+    public void ApplyItem(string rawItemId, int value) {
+        this.ApplyItemEffect("", rawItemId, value);
     }
 
     /// <summary>
@@ -65,14 +65,14 @@ public class ItemUsageManager : Singleton<ItemUsageManager> {
         // A non-empty param overrides the response fields and must have four ';' parts, the third
         // holding three ','-separated tips. Example: "a,b;true;t1,t2,t3;se". Fewer parts throw.
         if (!string.IsNullOrEmpty(param)) {
-            string[] array = PanelUtils.StripSpaces(param).Split(';');
-            neededItems = array[0].Split(',');
-            destroyNeededItem = bool.Parse(array[1].Trim());
-            string[] array2 = array[2].Split(',');
-            tipText = array2[0].Trim();
-            tipUnusable = array2[1].Trim();
-            tipUsed = array2[2].Trim();
-            itemUsedSe = array[3];
+            string[] parts = PanelUtils.StripSpaces(param).Split(';');
+            neededItems = parts[0].Split(',');
+            destroyNeededItem = bool.Parse(parts[1].Trim());
+            string[] tips = parts[2].Split(',');
+            tipText = tips[0].Trim();
+            tipUnusable = tips[1].Trim();
+            tipUsed = tips[2].Trim();
+            itemUsedSe = parts[3];
         }
         // Config entries may carry spaces around ids, so they are trimmed before matching the
         // selected item name.
@@ -128,19 +128,17 @@ public class ItemUsageManager : Singleton<ItemUsageManager> {
     /// complete.
     /// </summary>
     private int GetUsingCount(Button button) {
-        int num;
-        if (!usingCounts.TryGetValue(button, out num)) {
+        int count;
+        if (!usingCounts.TryGetValue(button, out count)) {
             usingCounts[button] = 0;
-            num = 0;
+            count = 0;
         }
-        return num;
+        return count;
     }
 
-    private bool ContainsItem(string[] array, string itemId) {
-        string[] array2 = array;
-        for (int i = 0; i < array2.Length; i++) {
-            string text = array2[i];
-            if (text == itemId) {
+    private bool ContainsItem(string[] itemIds, string itemId) {
+        for (int i = 0; i < itemIds.Length; i++) {
+            if (itemIds[i] == itemId) {
                 return true;
             }
         }

@@ -97,31 +97,28 @@ public class StaminaCtrl : ProjBasePanelCtrl
         }
         else
         {
-            int value = current_seconds - secs;
-            txt_time.text = GetTimeString(value);
+            txt_time.text = GetTimeString(current_seconds - secs);
         }
     }
 
     private string GetTimeString(int seconds)
     {
-        string value = FormatTwoDigits(seconds / 60);
-        string value1 = FormatTwoDigits(seconds % 60);
-        return value + ":" + value1;
+        return FormatTwoDigits(seconds / 60) + ":" + FormatTwoDigits(seconds % 60);
     }
 
     /// <summary>
     /// Pads values below 10 with a leading zero, e.g. 7 becomes "07"; 10 and above are returned as
     /// is.
     /// </summary>
-    private string FormatTwoDigits(int seconds1)
+    private string FormatTwoDigits(int value)
     {
-        if (seconds1 >= 10)
+        if (value >= 10)
         {
-            return seconds1.ToString();
+            return value.ToString();
         }
         else
         {
-            return "0" + seconds1;
+            return "0" + value;
         }
     }
 
@@ -132,9 +129,7 @@ public class StaminaCtrl : ProjBasePanelCtrl
     private int ToSeconds(string time)
     {
         var arr = time.Split(':');
-        int num1 = int.Parse(arr[0]);
-        int num2 = int.Parse(arr[1]);
-        return num1 * 60 + num2;
+        return int.Parse(arr[0]) * 60 + int.Parse(arr[1]);
     }
 
     /// <summary>
@@ -185,7 +180,7 @@ public class StaminaCtrl : ProjBasePanelCtrl
         if (!isEnable) return;
         if (amount == 0)
             return;
-        var temp = Stamina;
+        var oldStamina = Stamina;
         Stamina += amount;
         if (Stamina > MaxStamina)
         {
@@ -195,7 +190,7 @@ public class StaminaCtrl : ProjBasePanelCtrl
         {
             Stamina = 0;
         }
-        if (Stamina == temp)
+        if (Stamina == oldStamina)
         {
             return;
         }

@@ -49,14 +49,13 @@ public class ItemPanelCtrl : ProjBasePanelCtrl
             return;
         }
 
-        var i = clickTimes[view];
-        i = ++clickTimes[view];
+        var times = ++clickTimes[view];
 
-        if (i == 1)
+        if (times == 1)
         {
             SelectItemView(view);
         }
-        else if (i >= 2)
+        else if (times >= 2)
         {
             Singleton<PanelManager>.Instance.GetPanelOf<ItemInfoPanelCtrl>(PanelLayer.Message)
                 .ShowInfoByItemName(view.name);
@@ -113,12 +112,12 @@ public class ItemPanelCtrl : ProjBasePanelCtrl
     public void ResetSelectedItem()
     {
         HideItem(currClickView);
-        var temp = currClickView.name;
+        var itemName = currClickView.name;
 
         currClickView.name = "btnItem";
         DeselectItem();
 
-        GameData2.RemoveItem(temp);
+        GameData2.RemoveItem(itemName);
     }
 
     /// <summary>
@@ -126,8 +125,7 @@ public class ItemPanelCtrl : ProjBasePanelCtrl
     /// </summary>
     public void ShowItem(ItemCOData item, bool isReveal)
     {
-        var configType = item.ItemType;
-        if (configType != ItemConfigType.Usable.GetHashCode())
+        if (item.ItemType != ItemConfigType.Usable.GetHashCode())
         {
             return;
         }

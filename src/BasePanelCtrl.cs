@@ -308,13 +308,12 @@ public class BasePanelCtrl : MonoBehaviour
     {
         if (dicUIComponents.ContainsKey(path))
         {
-            List<Component> list = dicUIComponents[path];
             List<T> res = new List<T>();
-            foreach (var VARIABLE in list)
+            foreach (Component uiComponent in dicUIComponents[path])
             {
-                if (VARIABLE is T)
+                if (uiComponent is T)
                 {
-                    res.Add(VARIABLE as T);
+                    res.Add(uiComponent as T);
                 }
             }
 

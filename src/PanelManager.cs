@@ -132,8 +132,7 @@ public class PanelManager : Singleton<PanelManager>
     public T GetPanelOf<T>(PanelLayer uiLayer = PanelLayer.Message) where T : ProjBasePanelCtrl
     {
         string uiName = BasePanelCtrl.GetPanelName<T>();
-        T temp2 = (GetPanel(uiName, uiLayer)) as T;
-        return temp2;
+        return GetPanel(uiName, uiLayer) as T;
     }
 
     /// <summary>

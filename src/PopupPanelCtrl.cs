@@ -22,8 +22,7 @@ public class PopupPanelCtrl : ProjBasePanelCtrl
         base.SetView(false);
 
 
-        var currPath = imgBg;
-        var currSp = Singleton<ResourceLoader>.Instance.GetOriginalAsset<Sprite>(currPath);
+        var currSp = Singleton<ResourceLoader>.Instance.GetOriginalAsset<Sprite>(imgBg);
         if (!currSp) return;
 
         bg.sprite = currSp;

@@ -15,9 +15,9 @@ public class BasePopupPanelCtrl : ProjBasePanelCtrl
     /// <summary>
     /// 收藏过的弹窗
     /// </summary>
-    private static HashSet<string> hasCollection = new HashSet<string>();
+    private static HashSet<string> collectedPopups = new HashSet<string>();
 
-    private string bgVangeName = "";
+    private string clueObjectName = "";
 
     private static GameObject popAdsObject;
     private static Button btnAds;
@@ -32,16 +32,16 @@ public class BasePopupPanelCtrl : ProjBasePanelCtrl
     public override void Start()
     {
         // 从配置中读取提示信息
-        if (currItemC0 != null)
+        if (panelData != null)
         {
-            tipInfo = currItemC0.TipInfo.Trim();
-            bgVangeName = currItemC0.AnimObject;
+            tipInfo = panelData.TipInfo.Trim();
+            clueObjectName = panelData.AnimObject;
         }
 
         // 默认的关闭操作
         btnClose = GetComponent<Button>("btnClose");
 
-        if (!string.IsNullOrEmpty(bgVangeName))
+        if (!string.IsNullOrEmpty(clueObjectName))
         {
             // 线索飞到线索按钮后再关闭
             btnClose.onClick.Add(OnClickExtraClose);
@@ -63,7 +63,7 @@ public class BasePopupPanelCtrl : ProjBasePanelCtrl
         btnAds.gameObject.SetActive(false);
         txtClue.gameObject.SetActive(true);
 
-        hasCollection.Add(currentName);
+        collectedPopups.Add(currentName);
     }
 
     public override void SetView(bool isAni = true)
@@ -84,7 +84,7 @@ public class BasePopupPanelCtrl : ProjBasePanelCtrl
         txtClue.text = tipInfo;
         currentName = gameObject.name;
 
-        if (hasCollection.Contains(gameObject.name))
+        if (collectedPopups.Contains(gameObject.name))
         {
             btnAds.gameObject.SetActive(false);
             txtClue.gameObject.SetActive(true);
@@ -101,8 +101,7 @@ public class BasePopupPanelCtrl : ProjBasePanelCtrl
     /// </summary>
     private void InitHideNodeView()
     {
-        var path = "Prefabs/UI/ads";
-        popAdsObject = Singleton<ResourceLoader>.Instance.GetClonePrefab(path);
+        popAdsObject = Singleton<ResourceLoader>.Instance.GetClonePrefab("Prefabs/UI/ads");
         if (!popAdsObject) return;
 
         popAdsObject.transform.localPosition = Vector3.zero;
@@ -124,17 +123,17 @@ public class BasePopupPanelCtrl : ProjBasePanelCtrl
         Singleton<AudioManager>.Instance.Play(GlobalVars.Path_Audio_Close);
 
         // 获取线索项
-        Transform currClue = GetComponent<Transform>(bgVangeName);
+        Transform currClue = GetComponent<Transform>(clueObjectName);
 
         // 获取线索按钮位置
-        Transform imgFund = Singleton<PanelManager>.Instance
+        Transform clueButton = Singleton<PanelManager>.Instance
                 .GetPanelOf<MiscCtrl>(PanelLayer.Message)
                 .GetComponent<Transform>("btn_clue");
 
         float animationTime = 1f;
 
         currClue.DOScale(0, animationTime);
-        currClue.DOMove(imgFund.position, animationTime).onComplete = () =>
+        currClue.DOMove(clueButton.position, animationTime).onComplete = () =>
         {
             Close(false, false);
         };

@@ -11,17 +11,17 @@ public class ProjBasePanelCtrl : BasePanelCtrl
     /// <summary>
     /// This panel's PanelCO row, or null.
     /// </summary>
-    protected PanelCOData currItemC0;
+    protected PanelCOData panelData;
 
     protected override void Awake()
     {
         base.Awake();
-        ConfigRepository.Instance.TryGetPanel(name, out currItemC0);
+        ConfigRepository.Instance.TryGetPanel(name, out panelData);
         foreach (Button button in GetComponentsInChildren<Button>(true))
         {
             string key = PanelUtils.JoinWithUnderscore(name, button.name);
-            if (ConfigRepository.Instance.TryGetResponse(key + "_1", out ResponseCOData response)
-                || ConfigRepository.Instance.TryGetPuzzleButton(key, out PuzzleBtnCOData puzzleButton))
+            if (ConfigRepository.Instance.TryGetResponse(key + "_1", out ResponseCOData _)
+                || ConfigRepository.Instance.TryGetPuzzleButton(key, out PuzzleBtnCOData _))
             {
                 button.onClick.AddListener(() => StartCoroutine(ButtonActions.Instance.OnClick(button, this)));
             }
@@ -46,13 +46,13 @@ public class ProjBasePanelCtrl : BasePanelCtrl
         base.Open(isAni);
         ApplyChangedObjs();
         RefreshSolvedState();
-        if (currItemC0 == null || string.IsNullOrEmpty(currItemC0.PrevPanel + currItemC0.NextPanel + currItemC0.ParentPanel))
+        if (panelData == null || string.IsNullOrEmpty(panelData.PrevPanel + panelData.NextPanel + panelData.ParentPanel))
         {
             return;
         }
-        Pre = PanelManager.Instance.GetPanel(currItemC0.PrevPanel);
-        Next = PanelManager.Instance.GetPanel(currItemC0.NextPanel);
-        Parent = PanelManager.Instance.GetPanel(currItemC0.ParentPanel);
+        Pre = PanelManager.Instance.GetPanel(panelData.PrevPanel);
+        Next = PanelManager.Instance.GetPanel(panelData.NextPanel);
+        Parent = PanelManager.Instance.GetPanel(panelData.ParentPanel);
         PanelManager.Instance.GetPanelOf<NavPanelCtrl>().ShowFor(this);
         GameData2.SetLastStage(name);
     }

@@ -34,7 +34,7 @@ public class MessagePanelCtrl : ProjBasePanelCtrl
     /// <summary>
     /// 現在文本の項目番号
     /// </summary>
-    private int _messageCount = 0;
+    private int _messageIndex = 0;
     /// <summary>
     /// 現在文本
     /// </summary>
@@ -79,7 +79,7 @@ public class MessagePanelCtrl : ProjBasePanelCtrl
         {
             _tweenText.Pause();
 
-            txtMsg.text = _messageList[_messageCount - 1].Text;
+            txtMsg.text = _messageList[_messageIndex - 1].Text;
             return;
         }
 
@@ -90,7 +90,7 @@ public class MessagePanelCtrl : ProjBasePanelCtrl
         }
 
         // 如果完成播放则清掉数据
-        if (_messageList != null && _messageCount > _messageList.Length - 1)
+        if (_messageList != null && _messageIndex > _messageList.Length - 1)
         {
             _messageList = null;
             return;
@@ -99,7 +99,7 @@ public class MessagePanelCtrl : ProjBasePanelCtrl
         // 清理之前的文字
         txtMsg.text = "";
 
-        var currMsg = _messageList[_messageCount].Text.Trim();
+        var currMsg = _messageList[_messageIndex].Text.Trim();
 
         // 正常播放阶段，如果遇到结束标识
         if (currMsg == endTag)
@@ -124,7 +124,7 @@ public class MessagePanelCtrl : ProjBasePanelCtrl
         var time = 1f * currMsg.Length / speed;
         _tweenText = txtMsg.DOText(currMsg, time);
 
-        _messageCount++;
+        _messageIndex++;
     }
 
     /// <summary>
@@ -147,7 +147,7 @@ public class MessagePanelCtrl : ProjBasePanelCtrl
         {
             return;
         }
-        _messageCount = start;
+        _messageIndex = start;
 
         SetView(true);
 

@@ -83,9 +83,9 @@ public class PanelUtils
         return data.RelatedObjects;
     }
 
-    public static string JoinWithUnderscore(string btnPath, string btnName)
+    public static string JoinWithUnderscore(string panelName, string btnName)
     {
-        return btnPath + "_" + btnName;
+        return panelName + "_" + btnName;
     }
 
     public static string JoinWithDot(string panelPath, string btnPath)

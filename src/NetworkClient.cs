@@ -49,9 +49,9 @@ public partial class NetworkClient : Singleton<NetworkClient>
     // 接受字节的缓冲区
     public byte[] receiveBuffer = new byte[1024 * 1024 * 2];
     // 等待接收的轮询次数
-    private int mLocalBytesPos;
+    private int mReceivePollCount;
     // 接收超时的时间点
-    private float localConnectedDelayTime = 0.0f;
+    private float receiveExpireTime = 0.0f;
     // 接收超时的时长
     private float receiveTimeout;
     // 重新连接的延迟
@@ -127,7 +127,7 @@ public partial class NetworkClient : Singleton<NetworkClient>
             mAsyncClientTestNum = 0;
             mAsyncClientExpireTime = Time.time + 2;
         }
-        catch (Exception e)
+        catch (Exception)
         {
             throw;
         }
@@ -196,13 +196,13 @@ public partial class NetworkClient : Singleton<NetworkClient>
             HandlePing();
             if (mReceiveResult != null)
             {
-                if (mLocalBytesPos > 200 && Time.time > localConnectedDelayTime)
+                if (mReceivePollCount > 200 && Time.time > receiveExpireTime)
                 {
                     Close();
                     return;
                 }
         
-                mLocalBytesPos++;
+                mReceivePollCount++;
                 
                 if (mReceiveResult.IsCompleted)
                 {
@@ -216,7 +216,7 @@ public partial class NetworkClient : Singleton<NetworkClient>
                             return;
                         }
                     }
-                    catch (Exception e)
+                    catch (Exception)
                     {
                         Close();
                         throw;
@@ -229,10 +229,10 @@ public partial class NetworkClient : Singleton<NetworkClient>
                         {
                             mReceiveResult = mClient.GetStream().BeginRead(receiveBuffer, receivedBytes,
                                 receiveBuffer.Length - receivedBytes, null, null);
-                            localConnectedDelayTime = Time.time + receiveTimeout;
-                            mLocalBytesPos = 0;
+                            receiveExpireTime = Time.time + receiveTimeout;
+                            mReceivePollCount = 0;
                         }
-                        catch (Exception e)
+                        catch (Exception)
                         {
                             Close();
                             throw;
@@ -273,11 +273,11 @@ public partial class NetworkClient : Singleton<NetworkClient>
                     mClient.Client.SetSocketOption(SocketOptionLevel.Socket,SocketOptionName.ReceiveTimeout,2000);
                     mClient.Client.SetSocketOption(SocketOptionLevel.Socket,SocketOptionName.KeepAlive,true);
                     mReceiveResult = mClient.GetStream().BeginRead(receiveBuffer, 0, receiveBuffer.Length, null, null);
-                    localConnectedDelayTime = Time.time + receiveTimeout;
-                    mLocalBytesPos = 0;
+                    receiveExpireTime = Time.time + receiveTimeout;
+                    mReceivePollCount = 0;
                     ConnectCallBack(mClient,null);
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     Close();
                     throw;

@@ -50,7 +50,7 @@ public class SocketConnection : Singleton<SocketConnection>
 
     Socket socket;
     TcpClient tcp;
-    byte[] bytes = new byte[1024];
+    byte[] receiveBuffer = new byte[1024];
     List<byte> cache=new List<byte>();
     private bool isHandlerStart = false;
 
@@ -63,7 +63,7 @@ public class SocketConnection : Singleton<SocketConnection>
         {
             socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             socket.Connect(IP, port);
-            socket.BeginReceive(bytes,0,bytes.Length, SocketFlags.None,ReceiveCallBack,bytes);
+            socket.BeginReceive(receiveBuffer,0,receiveBuffer.Length, SocketFlags.None,ReceiveCallBack,receiveBuffer);
         }
         catch (Exception)
         {
@@ -96,14 +96,14 @@ public class SocketConnection : Singleton<SocketConnection>
             }
             byte[] bytes = new byte[length];
             
-            Buffer.BlockCopy(this.bytes,0,bytes,0,length);
+            Buffer.BlockCopy(receiveBuffer,0,bytes,0,length);
             cache.AddRange(bytes);
             if (!isHandlerStart)
             {
                 isHandlerStart = true;
                 ParseMessages();
             }
-            socket.BeginReceive(this.bytes,0,this.bytes.Length, SocketFlags.None,ReceiveCallBack,this.bytes);
+            socket.BeginReceive(receiveBuffer,0,receiveBuffer.Length, SocketFlags.None,ReceiveCallBack,receiveBuffer);
         }
         catch (Exception e)
         {
@@ -156,13 +156,13 @@ public class SocketConnection : Singleton<SocketConnection>
             reader.Close();
             return null;
         }
-        byte[] temp = reader.ReadBytes(length);
+        byte[] body = reader.ReadBytes(length);
         bytes.Clear();
         bytes.AddRange( reader.ReadBytes((int)(stream.Length-stream.Position)));
         stream.Close();
         reader.Close();
       
-        return temp;
+        return body;
     }
 
 
@@ -180,23 +180,23 @@ public class SocketConnection : Singleton<SocketConnection>
     /// </summary>
     public void SendRaw(byte msgType, int index, int bigIndex, object content)
     {
-        PacketBuffer serialize = new PacketBuffer();
-        serialize.WriteByte(msgType);
-        serialize.WriteInt(index);
-        serialize.WriteInt(bigIndex);
+        PacketBuffer body = new PacketBuffer();
+        body.WriteByte(msgType);
+        body.WriteInt(index);
+        body.WriteInt(bigIndex);
         if (content != null)
         {
-            serialize.WriteBytes(MessageSerializer.Serialize(content));
+            body.WriteBytes(MessageSerializer.Serialize(content));
         }
 
-        PacketBuffer bserialize=new PacketBuffer();
+        PacketBuffer packet=new PacketBuffer();
         
-        bserialize.WriteInt(serialize.Length);
-        bserialize.WriteBytes(serialize.ToArray());
+        packet.WriteInt(body.Length);
+        packet.WriteBytes(body.ToArray());
 
         try
         {
-            socket.Send(bserialize.ToArray());//把数据编码之后发送出去
+            socket.Send(packet.ToArray());//把数据编码之后发送出去
         }
         catch (Exception)
         {

@@ -13,7 +13,7 @@ public class PacketBuffer
         /// <summary>
         /// 二进制写入组件
         /// </summary>
-        private BinaryWriter write;
+        private BinaryWriter writer;
         
         /// <summary>
         /// 二进制读取组件
@@ -25,7 +25,7 @@ public class PacketBuffer
         /// </summary>
         public void Close()
         {
-            write.Close();
+            writer.Close();
             reader.Close();
             ms.Close();
         }
@@ -37,7 +37,7 @@ public class PacketBuffer
         {
             ms = new MemoryStream();
             //将内存流添加到二进制读写去中
-            write = new BinaryWriter(ms);
+            writer = new BinaryWriter(ms);
             reader = new BinaryReader(ms);
         }
 
@@ -45,7 +45,7 @@ public class PacketBuffer
         {
             ms = new MemoryStream(bytes, 0, bytes.Length, true, true);
             //将内存流添加到二进制读写去中
-            write = new BinaryWriter(ms);
+            writer = new BinaryWriter(ms);
             reader = new BinaryReader(ms);
         }
 
@@ -97,42 +97,42 @@ public class PacketBuffer
         //---------------------------------写入实现---------------------------------
         public void WriteInt(int value)
         {
-            write.Write(value);
+            writer.Write(value);
         }
 
         public void WriteByte(byte value)
         {
-            write.Write(value);
+            writer.Write(value);
         }
 
         public void WriteBool(bool value)
         {
-            write.Write(value);
+            writer.Write(value);
         }
 
         public void WriteDouble(double value)
         {
-            write.Write(value);
+            writer.Write(value);
         }
         
         public void WriteFloat(float value)
         {
-            write.Write(value);
+            writer.Write(value);
         }
         
         public void WriteLong(long value)
         {
-            write.Write(value);
+            writer.Write(value);
         }
         
         public void WriteString(string value)
         {
-            write.Write(value);
+            writer.Write(value);
         }
 
         public void WriteBytes(byte[] value)
         {
-            write.Write(value);
+            writer.Write(value);
         }
         
         //---------------------------------读取实现---------------------------------

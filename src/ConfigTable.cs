@@ -65,10 +65,10 @@ public class ConfigTable<T, M> : Singleton<M> where T : ConfigEntry, new() where
             streamReader.ReadLine();
 
             //读取第二行
-            string field = streamReader.ReadLine();
+            string headerLine = streamReader.ReadLine();
             // Headers must match public field names of T exactly. A name with no match leaves a
             // null entry, and its cells are skipped.
-            string[] fieldArr = field.Split(',');
+            string[] fieldArr = headerLine.Split(',');
             FieldInfo[] fields = new FieldInfo[fieldArr.Length];
             for (int i = 0; i < fieldArr.Length; i++)
             {
@@ -155,13 +155,13 @@ public class ConfigTable<T, M> : Singleton<M> where T : ConfigEntry, new() where
             else if (fieldInfo.FieldType == typeof(List<int>))
             {
                 //1-2-3-4  123，1，12
-                string[] arr = element.Split('-');
-                List<int> list = new List<int>(arr.Length);
-                foreach (string temp in arr)
+                string[] parts = element.Split('-');
+                List<int> values = new List<int>(parts.Length);
+                foreach (string part in parts)
                 {
-                    list.Add(int.Parse(temp));
+                    values.Add(int.Parse(part));
                 }
-                fieldInfo.SetValue(t, list);
+                fieldInfo.SetValue(t, values);
             }
             //string[]类型数组
             else if (fieldInfo.FieldType == typeof(System.Array) || fieldInfo.FieldType == typeof(string[]))
@@ -171,8 +171,7 @@ public class ConfigTable<T, M> : Singleton<M> where T : ConfigEntry, new() where
             else if (fieldInfo.FieldType == typeof(Type))
             {
                 // Type.GetType returns null when the name cannot be resolved.
-                Type type = Type.GetType(element);
-                fieldInfo.SetValue(t, type);
+                fieldInfo.SetValue(t, Type.GetType(element));
             }
         }
     }

@@ -12,31 +12,28 @@ public class ChainPuzzleHandler : Singleton<ChainPuzzleHandler>, IPuzzleHandler 
         // loses the stored value.
         string key = PanelUtils.JoinWithUnderscore(panel.name, button.name);
         int tempVal = this.puzzleManager.GetOrInitState(key, btnData.InitValue);
-        int num = 0;
-        int num2 = 0;
-        int[] value = puzzle.ValueRange;
-        string value2 = puzzle.SpriteDir;
-        string[] value3 = puzzle.Sprites;
-        int phase = btnData.Phase;
-        bool manualCheck = puzzle.ManualCheck;
+        int nextIdx = 0;
+        int nextValue = 0;
+        int[] values = puzzle.ValueRange;
+        string spriteDir = puzzle.SpriteDir;
+        string[] sprites = puzzle.Sprites;
         // Per-button values and sprites, when given, override the puzzle-wide ones.
         if (btnData.ValueRange.Length != 0) {
-            value = btnData.ValueRange;
+            values = btnData.ValueRange;
         }
         if (btnData.Sprites.Length != 0) {
-            value2 = btnData.SpriteDir;
-            value3 = btnData.Sprites;
+            spriteDir = btnData.SpriteDir;
+            sprites = btnData.Sprites;
         }
-        string loopType = btnData.ValueLoopType;
         // When no next value is found the click changes nothing and no check runs.
-        if (!PuzzleUtil.TryGetNextValue(tempVal, value, ref num2, ref num, loopType, ref btnData.IsBackward, btnData.ClickCount)) {
+        if (!PuzzleUtil.TryGetNextValue(tempVal, values, ref nextValue, ref nextIdx, btnData.ValueLoopType, ref btnData.IsBackward, btnData.ClickCount)) {
             return;
         }
-        this.puzzleManager.SetState(key, num2);
-        PuzzleUtil.SetButtonSprite(button, num, value2, value3);
+        this.puzzleManager.SetState(key, nextValue);
+        PuzzleUtil.SetButtonSprite(button, nextIdx, spriteDir, sprites);
         // With ManualCheck set, solving waits for an explicit AdvancePhase call.
-        if (!manualCheck) {
-            this.AdvancePhase(phase, button, panel, puzzle);
+        if (!puzzle.ManualCheck) {
+            this.AdvancePhase(btnData.Phase, button, panel, puzzle);
         }
     }
 
@@ -51,12 +48,8 @@ public class ChainPuzzleHandler : Singleton<ChainPuzzleHandler>, IPuzzleHandler 
         this.puzzleManager.ProcessPhase(phase, button, panel, puzzle);
     }
 
-    public bool IsSolved(PuzzleCOData data_) {
-        string id = data_.Id;
-        string answer = data_.Answer;
-        string wrongTip = data_.WrongTip;
-        string wrongSound = data_.WrongSound;
-        return this.puzzleManager.AreAllBtnsMatched(id, answer, wrongTip, wrongSound);
+    public bool IsSolved(PuzzleCOData puzzle) {
+        return this.puzzleManager.AreAllBtnsMatched(puzzle.Id, puzzle.Answer, puzzle.WrongTip, puzzle.WrongSound);
     }
 
     public void ResetState(BasePzlPanelCtrl panel = null) {

@@ -11,34 +11,31 @@ public class SpinPuzzleHandler : Singleton<SpinPuzzleHandler>, IPuzzleHandler {
     public void HandleSpinClick(Button button, BasePzlPanelCtrl panel, PuzzleCOData puzzle, PuzzleBtnCOData btnData) {
         string key = PanelUtils.JoinWithUnderscore(panel.name, button.name);
         int tempVal = this.puzzleManager.GetOrInitState(key, btnData.InitValue);
-        int num = 0;
-        int num2 = 0;
-        int[] value = puzzle.ValueRange;
-        int phase = btnData.Phase;
-        bool manualCheck = puzzle.ManualCheck;
+        int nextIdx = 0;
+        int nextValue = 0;
+        int[] values = puzzle.ValueRange;
         if (btnData.ValueRange.Length != 0) {
-            value = btnData.ValueRange;
+            values = btnData.ValueRange;
         }
-        string loopType = btnData.ValueLoopType;
-        if (!PuzzleUtil.TryGetNextValue(tempVal, value, ref num2, ref num, loopType, ref btnData.IsBackward, btnData.ClickCount)) {
+        if (!PuzzleUtil.TryGetNextValue(tempVal, values, ref nextValue, ref nextIdx, btnData.ValueLoopType, ref btnData.IsBackward, btnData.ClickCount)) {
             return;
         }
-        this.puzzleManager.SetState(key, num2);
+        this.puzzleManager.SetState(key, nextValue);
         // Turns clockwise forward and counter-clockwise backward, as the stored value steps.
-        this.RotateIcon(button, value.Length, btnData.IsBackward);
-        if (!manualCheck) {
-            this.AdvancePhase(phase, button, panel, puzzle);
+        this.RotateIcon(button, values.Length, btnData.IsBackward);
+        if (!puzzle.ManualCheck) {
+            this.AdvancePhase(btnData.Phase, button, panel, puzzle);
         }
     }
 
     private void RotateIcon(Button button, int allValCount, bool isBackward) {
-        float d = 360f / allValCount;
+        float stepAngle = 360f / allValCount;
         Transform child = button.transform.GetChild(0);
         if (isBackward) {
-            child.eulerAngles += new Vector3(0f, 0f, d);
+            child.eulerAngles += new Vector3(0f, 0f, stepAngle);
         }
         else {
-            child.eulerAngles -= new Vector3(0f, 0f, d);
+            child.eulerAngles -= new Vector3(0f, 0f, stepAngle);
         }
     }
 
@@ -51,12 +48,8 @@ public class SpinPuzzleHandler : Singleton<SpinPuzzleHandler>, IPuzzleHandler {
         this.puzzleManager.ProcessPhase(phase, button, panel, puzzle);
     }
 
-    public bool IsSolved(PuzzleCOData data_) {
-        string id = data_.Id;
-        string answer = data_.Answer;
-        string wrongTip = data_.WrongTip;
-        string wrongSound = data_.WrongSound;
-        return this.puzzleManager.AreAllBtnsMatched(id, answer, wrongTip, wrongSound);
+    public bool IsSolved(PuzzleCOData puzzle) {
+        return this.puzzleManager.AreAllBtnsMatched(puzzle.Id, puzzle.Answer, puzzle.WrongTip, puzzle.WrongSound);
     }
 
     /// <summary>
@@ -64,18 +57,17 @@ public class SpinPuzzleHandler : Singleton<SpinPuzzleHandler>, IPuzzleHandler {
     /// count.
     /// </summary>
     public void ResetState(BasePzlPanelCtrl panel) {
-        string name_ = panel.name;
-        List<PuzzleBtnCOData> list;
-        Singleton<ConfigRepository>.Instance.GetPuzzleButtonsByPuzzle(name_, out list);
-        for (int i = 0; i < list.Count; i++) {
-            PuzzleBtnCOData puzzleBtnCOData = list[i];
-            string text = puzzleBtnCOData.BtnName;
-            string key_ = PanelUtils.JoinWithUnderscore(name_, text);
-            int initValue = puzzleBtnCOData.InitValue;
-            this.puzzleManager.StoreState(key_, initValue);
-            panel.FindCached<Button>(text).transform.GetChild(0).eulerAngles = new Vector3(0f, 0f, 0f);
-            puzzleBtnCOData.IsBackward = false;
-            puzzleBtnCOData.ClickCount = 0;
+        string panelName = panel.name;
+        List<PuzzleBtnCOData> buttons;
+        Singleton<ConfigRepository>.Instance.GetPuzzleButtonsByPuzzle(panelName, out buttons);
+        for (int i = 0; i < buttons.Count; i++) {
+            PuzzleBtnCOData btnData = buttons[i];
+            string btnName = btnData.BtnName;
+            string key = PanelUtils.JoinWithUnderscore(panelName, btnName);
+            this.puzzleManager.StoreState(key, btnData.InitValue);
+            panel.FindCached<Button>(btnName).transform.GetChild(0).eulerAngles = new Vector3(0f, 0f, 0f);
+            btnData.IsBackward = false;
+            btnData.ClickCount = 0;
         }
     }
 

@@ -23,9 +23,9 @@ public class SwapPuzzleHandler : Singleton<SwapPuzzleHandler>, IPuzzleHandler {
         // The first click only selects, and a button whose state is 0 cannot be selected. Clicking
         // the selected button again keeps it selected.
         if (this.SelectedButton == null) {
-            string text = PanelUtils.JoinWithUnderscore(panel.name, button.name);
-            int num = this.puzzleManager.GetOrInitState(text, btnData.InitValue);
-            if (num == 0) {
+            string key = PanelUtils.JoinWithUnderscore(panel.name, button.name);
+            int state = this.puzzleManager.GetOrInitState(key, btnData.InitValue);
+            if (state == 0) {
                 return;
             }
             this.SelectedButton = button;
@@ -53,13 +53,13 @@ public class SwapPuzzleHandler : Singleton<SwapPuzzleHandler>, IPuzzleHandler {
     /// Both values are read before either is written, so the swap does not overwrite one with the
     /// other.
     /// </summary>
-    private void SwapStates(string pzlLogicId, PuzzleBtnCOData g1, PuzzleBtnCOData g2) {
-        string key = PanelUtils.JoinWithUnderscore(pzlLogicId, g1.BtnName);
-        int num = this.puzzleManager.GetOrInitState(key, g1.InitValue);
-        string key2 = PanelUtils.JoinWithUnderscore(pzlLogicId, g2.BtnName);
-        int num2 = this.puzzleManager.GetOrInitState(key2, g2.InitValue);
-        this.puzzleManager.StoreState(key2, num);
-        this.puzzleManager.StoreState(key, num2);
+    private void SwapStates(string pzlLogicId, PuzzleBtnCOData first, PuzzleBtnCOData second) {
+        string firstKey = PanelUtils.JoinWithUnderscore(pzlLogicId, first.BtnName);
+        int firstValue = this.puzzleManager.GetOrInitState(firstKey, first.InitValue);
+        string secondKey = PanelUtils.JoinWithUnderscore(pzlLogicId, second.BtnName);
+        int secondValue = this.puzzleManager.GetOrInitState(secondKey, second.InitValue);
+        this.puzzleManager.StoreState(secondKey, firstValue);
+        this.puzzleManager.StoreState(firstKey, secondValue);
     }
 
     private void SwapSprites(Button first, Button second) {
@@ -81,12 +81,8 @@ public class SwapPuzzleHandler : Singleton<SwapPuzzleHandler>, IPuzzleHandler {
         this.puzzleManager.ProcessPhase(phase, button, panel, puzzle);
     }
 
-    public bool IsSolved(PuzzleCOData data_) {
-        string id = data_.Id;
-        string answer = data_.Answer;
-        string wrongTip = data_.WrongTip;
-        string wrongSound = data_.WrongSound;
-        return this.puzzleManager.AreAllBtnsMatched(id, answer, wrongTip, wrongSound);
+    public bool IsSolved(PuzzleCOData puzzle) {
+        return this.puzzleManager.AreAllBtnsMatched(puzzle.Id, puzzle.Answer, puzzle.WrongTip, puzzle.WrongSound);
     }
 
     public void ResetState(BasePzlPanelCtrl panel = null) {

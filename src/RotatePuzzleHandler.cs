@@ -10,23 +10,21 @@ public class RotatePuzzleHandler : Singleton<RotatePuzzleHandler>, IPuzzleHandle
 
     public void HandleRotateClick(Button button, BasePzlPanelCtrl panel, PuzzleCOData puzzle, PuzzleBtnCOData btnData) {
         string key = PanelUtils.JoinWithUnderscore(panel.name, button.name);
-        int num = this.puzzleManager.GetOrInitState(key, btnData.InitValue);
-        int num2 = 0;
-        int num3 = 0;
-        int[] value = puzzle.ValueRange;
-        int phase = btnData.Phase;
-        bool manualCheck = puzzle.ManualCheck;
+        int tempVal = this.puzzleManager.GetOrInitState(key, btnData.InitValue);
+        int nextIdx = 0;
+        int nextValue = 0;
+        int[] values = puzzle.ValueRange;
         if (btnData.ValueRange.Length != 0) {
-            value = btnData.ValueRange;
+            values = btnData.ValueRange;
         }
-        if (!this.TryGetNextValue(num, value, ref num3, ref num2, panel, btnData)) {
+        if (!this.TryGetNextValue(tempVal, values, ref nextValue, ref nextIdx, panel, btnData)) {
             return;
         }
-        this.puzzleManager.SetState(key, num3);
+        this.puzzleManager.SetState(key, nextValue);
         // Rotation and movement follow the IsBackward value TryGetNextValue just stored.
-        this.RotateAndMove(panel, button, value.Length, btnData);
-        if (!manualCheck) {
-            this.AdvancePhase(phase, button, panel, puzzle);
+        this.RotateAndMove(panel, button, values.Length, btnData);
+        if (!puzzle.ManualCheck) {
+            this.AdvancePhase(btnData.Phase, button, panel, puzzle);
         }
     }
 
@@ -35,14 +33,14 @@ public class RotatePuzzleHandler : Singleton<RotatePuzzleHandler>, IPuzzleHandle
     /// false. Forward steps go up the list and backward steps down. When CanMove blocks the view
     /// object, the step goes the other way and the direction flips. Needs at least two values.
     /// </summary>
-    private bool TryGetNextValue(int tempVal, int[] values, ref int realVal, ref int idx, BasePzlPanelCtrl ppc_, PuzzleBtnCOData btnData_) {
-        string loopType = btnData_.ValueLoopType;
-        bool flag = btnData_.IsBackward;
-        int clickCount = btnData_.ClickCount;
+    private bool TryGetNextValue(int tempVal, int[] values, ref int realVal, ref int idx, BasePzlPanelCtrl panel, PuzzleBtnCOData btnData) {
+        string loopType = btnData.ValueLoopType;
+        bool isBackward = btnData.IsBackward;
+        int clickCount = btnData.ClickCount;
         for (int i = 0; i < values.Length; i++) {
             if (tempVal == values[i]) {
                 if (loopType == ValueLoopType.PingPong_Ring.ToString()) {
-                    if (!flag) {
+                    if (!isBackward) {
                         if (i == 0) {
                             // From index 0, while clicks are fewer than the count of values, the
                             // next step is up to index 1. Otherwise it goes back to the last value
@@ -50,16 +48,16 @@ public class RotatePuzzleHandler : Singleton<RotatePuzzleHandler>, IPuzzleHandle
                             if (clickCount < values.Length) {
                                 realVal = values[1];
                                 idx = 1;
-                                if (!this.CanMove(ppc_, btnData_)) {
+                                if (!this.CanMove(panel, btnData)) {
                                     idx = values.Length - 1;
                                     realVal = values[idx];
-                                    flag = !flag;
+                                    isBackward = !isBackward;
                                 }
                             }
                             else {
                                 realVal = values[values.Length - 1];
                                 idx = values.Length - 1;
-                                flag = !flag;
+                                isBackward = !isBackward;
                             }
                         }
                         else if (i == values.Length - 1) {
@@ -67,72 +65,72 @@ public class RotatePuzzleHandler : Singleton<RotatePuzzleHandler>, IPuzzleHandle
                             // steps back to the next-to-last value.
                             realVal = values[0];
                             idx = 0;
-                            if (!this.CanMove(ppc_, btnData_)) {
+                            if (!this.CanMove(panel, btnData)) {
                                 idx = values.Length - 2;
                                 realVal = values[idx];
-                                flag = !flag;
+                                isBackward = !isBackward;
                             }
                         }
                         else {
                             realVal = values[i + 1];
                             idx = i + 1;
-                            if (!this.CanMove(ppc_, btnData_)) {
+                            if (!this.CanMove(panel, btnData)) {
                                 idx = i - 1;
                                 realVal = values[idx];
-                                flag = !flag;
+                                isBackward = !isBackward;
                             }
                         }
                     }
                     else if (i == 0) {
                         realVal = values[1];
                         idx = 1;
-                        flag = !flag;
+                        isBackward = !isBackward;
                     }
                     else {
                         realVal = values[i - 1];
                         idx = i - 1;
-                        if (!this.CanMove(ppc_, btnData_)) {
+                        if (!this.CanMove(panel, btnData)) {
                             idx = (i + 1) % values.Length;
                             realVal = values[idx];
-                            flag = !flag;
+                            isBackward = !isBackward;
                         }
                     }
                 }
                 else {
                     return false;
                 }
-                btnData_.IsBackward = flag;
+                btnData.IsBackward = isBackward;
                 return true;
             }
         }
         return false;
     }
 
-    private void RotateAndMove(BasePzlPanelCtrl ppc_, Button button, int allValCount, PuzzleBtnCOData btnData_) {
-        string viewObj = btnData_.ViewObj;
-        float[] moveDistance = btnData_.MoveDistance;
-        bool flag = btnData_.IsBackward;
+    private void RotateAndMove(BasePzlPanelCtrl panel, Button button, int allValCount, PuzzleBtnCOData btnData) {
+        string viewObj = btnData.ViewObj;
+        float[] moveDistance = btnData.MoveDistance;
+        bool isBackward = btnData.IsBackward;
         // Each step turns by an equal share of a full turn. Example: 4 values give 90 degrees.
         // Forward turns clockwise, backward counter-clockwise.
-        float d = 360f / allValCount;
+        float stepAngle = 360f / allValCount;
         Transform child = button.transform.GetChild(0);
-        if (flag) {
-            child.eulerAngles += new Vector3(0f, 0f, d);
+        if (isBackward) {
+            child.eulerAngles += new Vector3(0f, 0f, stepAngle);
         }
         else {
-            child.eulerAngles -= new Vector3(0f, 0f, d);
+            child.eulerAngles -= new Vector3(0f, 0f, stepAngle);
         }
-        Transform transform = ppc_.FindCached<Transform>(viewObj);
+        Transform viewTransform = panel.FindCached<Transform>(viewObj);
         // A MoveDistance with fewer than two entries only rotates the icon.
         if (moveDistance.Length < 2) {
             return;
         }
-        Vector3 v = new Vector3(moveDistance[0], moveDistance[1], 0f);
-        if (flag) {
-            transform.localPosition -= v;
+        Vector3 offset = new Vector3(moveDistance[0], moveDistance[1], 0f);
+        if (isBackward) {
+            viewTransform.localPosition -= offset;
         }
         else {
-            transform.localPosition += v;
+            viewTransform.localPosition += offset;
         }
     }
 
@@ -145,33 +143,24 @@ public class RotatePuzzleHandler : Singleton<RotatePuzzleHandler>, IPuzzleHandle
         this.puzzleManager.ProcessPhase(phase, button, panel, puzzle);
     }
 
-    public bool IsSolved(PuzzleCOData data_) {
-        string id = data_.Id;
-        string answer = data_.Answer;
-        string wrongTip = data_.WrongTip;
-        string wrongSound = data_.WrongSound;
-        return this.puzzleManager.AreAllBtnsMatched(id, answer, wrongTip, wrongSound);
+    public bool IsSolved(PuzzleCOData puzzle) {
+        return this.puzzleManager.AreAllBtnsMatched(puzzle.Id, puzzle.Answer, puzzle.WrongTip, puzzle.WrongSound);
     }
 
     /// <summary>
     /// Tests the position one step ahead in the current direction; MoveDistance must have two
     /// entries here or it throws.
     /// </summary>
-    private bool CanMove(BasePzlPanelCtrl panel, PuzzleBtnCOData btnData_) {
-        float[] moveDistance = btnData_.MoveDistance;
+    private bool CanMove(BasePzlPanelCtrl panel, PuzzleBtnCOData btnData) {
+        float[] moveDistance = btnData.MoveDistance;
         string panelName = panel.name;
-        string btnName = btnData_.BtnName;
-        string viewObj = btnData_.ViewObj;
-        Transform transform = panel.FindCached<Transform>(viewObj);
-        Vector3 v = new Vector3(moveDistance[0], moveDistance[1], 0f);
-        bool flag = btnData_.IsBackward;
-        float[] horBorder = btnData_.HorBorder;
-        float[] vertBorder = btnData_.VertBorder;
-        Vector3 checkPos = transform.localPosition + v;
-        if (flag) {
-            checkPos = transform.localPosition - v;
+        Transform viewTransform = panel.FindCached<Transform>(btnData.ViewObj);
+        Vector3 offset = new Vector3(moveDistance[0], moveDistance[1], 0f);
+        Vector3 checkPos = viewTransform.localPosition + offset;
+        if (btnData.IsBackward) {
+            checkPos = viewTransform.localPosition - offset;
         }
-        return this.IsInsideBorders(checkPos, horBorder, vertBorder, panelName, btnName);
+        return this.IsInsideBorders(checkPos, btnData.HorBorder, btnData.VertBorder, panelName, btnData.BtnName);
     }
 
     /// <summary>
@@ -196,23 +185,21 @@ public class RotatePuzzleHandler : Singleton<RotatePuzzleHandler>, IPuzzleHandle
     }
 
     public void ResetState(BasePzlPanelCtrl panel) {
-        string name_ = panel.name;
-        List<PuzzleBtnCOData> list;
+        string panelName = panel.name;
+        List<PuzzleBtnCOData> buttons;
         // The panel name serves as the puzzle id for the button lookup.
-        Singleton<ConfigRepository>.Instance.GetPuzzleButtonsByPuzzle(name_, out list);
-        for (int i = 0; i < list.Count; i++) {
-            PuzzleBtnCOData puzzleBtnCOData = list[i];
-            string text = puzzleBtnCOData.BtnName;
-            string key_ = PanelUtils.JoinWithUnderscore(name_, text);
-            int initValue = puzzleBtnCOData.InitValue;
-            this.puzzleManager.StoreState(key_, initValue);
+        Singleton<ConfigRepository>.Instance.GetPuzzleButtonsByPuzzle(panelName, out buttons);
+        for (int i = 0; i < buttons.Count; i++) {
+            PuzzleBtnCOData btnData = buttons[i];
+            string btnName = btnData.BtnName;
+            string key = PanelUtils.JoinWithUnderscore(panelName, btnName);
+            this.puzzleManager.StoreState(key, btnData.InitValue);
             // Puts the icon back to zero rotation, the view object back to its cached start
             // position, and the direction and click count back to their start.
-            panel.FindCached<Button>(text).transform.GetChild(0).eulerAngles = new Vector3(0f, 0f, 0f);
-            string viewObj = puzzleBtnCOData.ViewObj;
-            panel.FindCached<Transform>(viewObj).localPosition = puzzleBtnCOData.ViewObjInitPos;
-            puzzleBtnCOData.IsBackward = false;
-            puzzleBtnCOData.ClickCount = 0;
+            panel.FindCached<Button>(btnName).transform.GetChild(0).eulerAngles = new Vector3(0f, 0f, 0f);
+            panel.FindCached<Transform>(btnData.ViewObj).localPosition = btnData.ViewObjInitPos;
+            btnData.IsBackward = false;
+            btnData.ClickCount = 0;
         }
     }
 
@@ -225,29 +212,27 @@ public class RotatePuzzleHandler : Singleton<RotatePuzzleHandler>, IPuzzleHandle
     /// loop for all later buttons.
     /// </summary>
     public void CacheSlotPositions(BasePzlPanelCtrl panel) {
-        string name_ = panel.name;
-        List<PuzzleBtnCOData> list;
-        Singleton<ConfigRepository>.Instance.GetPuzzleButtonsByPuzzle(name_, out list);
-        foreach (PuzzleBtnCOData puzzleBtnCOData in list) {
-            string viewObj = puzzleBtnCOData.ViewObj;
-            Transform transform = panel.FindCached<Transform>(viewObj);
-            if (!(transform)) {
+        List<PuzzleBtnCOData> buttons;
+        Singleton<ConfigRepository>.Instance.GetPuzzleButtonsByPuzzle(panel.name, out buttons);
+        foreach (PuzzleBtnCOData btnData in buttons) {
+            Transform viewTransform = panel.FindCached<Transform>(btnData.ViewObj);
+            if (!viewTransform) {
                 return;
             }
-            Vector3 localPosition = transform.localPosition;
-            puzzleBtnCOData.ViewObjInitPos = localPosition;
-            if (puzzleBtnCOData.HorIncLimit.Length != 0) {
-                puzzleBtnCOData.HorBorder = new float[]
+            Vector3 localPosition = viewTransform.localPosition;
+            btnData.ViewObjInitPos = localPosition;
+            if (btnData.HorIncLimit.Length != 0) {
+                btnData.HorBorder = new float[]
                 {
-                    localPosition.x - puzzleBtnCOData.HorIncLimit[0],
-                    localPosition.x + puzzleBtnCOData.HorIncLimit[1]
+                    localPosition.x - btnData.HorIncLimit[0],
+                    localPosition.x + btnData.HorIncLimit[1]
                 };
             }
-            if (puzzleBtnCOData.VertIncLimit.Length != 0) {
-                puzzleBtnCOData.VertBorder = new float[]
+            if (btnData.VertIncLimit.Length != 0) {
+                btnData.VertBorder = new float[]
                 {
-                    localPosition.y - puzzleBtnCOData.VertIncLimit[0],
-                    localPosition.y + puzzleBtnCOData.VertIncLimit[1]
+                    localPosition.y - btnData.VertIncLimit[0],
+                    localPosition.y + btnData.VertIncLimit[1]
                 };
             }
         }

@@ -10,48 +10,43 @@ public class CodePuzzleHandler : Singleton<CodePuzzleHandler>, IPuzzleHandler {
     public void HandleCodeClick(Button button, BasePzlPanelCtrl panel, PuzzleCOData puzzle, PuzzleBtnCOData btnData) {
         int phase = btnData.Phase;
         bool manualCheck = puzzle.ManualCheck;
-        PuzzleManager manager = this.puzzleManager;
         // Each button adds its InitValue as text, so the code is built digit by digit.
-        manager.InputSequence += btnData.InitValue;
+        this.puzzleManager.InputSequence += btnData.InitValue;
         if (!manualCheck) {
             this.AdvancePhase(phase, button, panel, puzzle);
         }
     }
 
     public void AdvancePhase(int phase, Button button, BasePzlPanelCtrl panel, PuzzleCOData puzzle) {
-        bool flag;
-        if (this.IsSolved(puzzle, out flag)) {
+        bool isMiss;
+        if (this.IsSolved(puzzle, out isMiss)) {
             this.puzzleManager.ProcessPhaseWithCheck(phase, button, panel, puzzle);
             this.ClearState(null);
             return;
         }
         // Input shorter than the answer is neither right nor wrong, so no tip is shown until
         // enough has been entered.
-        if (flag) {
+        if (isMiss) {
             this.puzzleManager.ProcessPhase(phase, button, panel, puzzle);
         }
     }
 
-    public bool IsSolved(PuzzleCOData data_, out bool isMiss_) {
-        string id = data_.Id;
-        string answer = data_.Answer;
-        string wrongTip = data_.WrongTip;
-        string wrongSound = data_.WrongSound;
-        return this.CheckAnswer(id, answer, wrongTip, wrongSound, out isMiss_);
+    public bool IsSolved(PuzzleCOData puzzle, out bool isMiss) {
+        return this.CheckAnswer(puzzle.Id, puzzle.Answer, puzzle.WrongTip, puzzle.WrongSound, out isMiss);
     }
 
     /// <summary>
     /// Compares only once the input is at least as long as the answer. Example: answer "123" with
     /// input "12" waits, while "124" clears the input and counts as a miss.
     /// </summary>
-    private bool CheckAnswer(string puzzleId, string correctAnswer, string wrongTip, string wrongSound, out bool isMiss_) {
-        isMiss_ = false;
+    private bool CheckAnswer(string puzzleId, string correctAnswer, string wrongTip, string wrongSound, out bool isMiss) {
+        isMiss = false;
         if (this.puzzleManager.InputSequence.Length < correctAnswer.Length) {
             return false;
         }
         if (this.puzzleManager.InputSequence != correctAnswer) {
             this.ResetState(null);
-            isMiss_ = true;
+            isMiss = true;
             return false;
         }
         return true;

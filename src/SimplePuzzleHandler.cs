@@ -25,27 +25,22 @@ public class SimplePuzzleHandler : Singleton<SimplePuzzleHandler>, IPuzzleHandle
         this.puzzleManager.ProcessPhase(phase, button, panel, puzzle);
     }
 
-    public bool IsSolved(PuzzleCOData data_) {
-        string id = data_.Id;
-        string answer = data_.Answer;
-        string wrongTip = data_.WrongTip;
-        string wrongSound = data_.WrongSound;
-        return this.AreAllItemCountsMatched(id, answer, wrongTip, wrongSound);
+    public bool IsSolved(PuzzleCOData puzzle) {
+        return this.AreAllItemCountsMatched(puzzle.Id, puzzle.Answer, puzzle.WrongTip, puzzle.WrongSound);
     }
 
     /// <summary>
     /// Solved when each button's stored item count, written by UseItem, equals RightValue; the
     /// answer and tip arguments are not used.
     /// </summary>
-    private bool AreAllItemCountsMatched(string id_, string answer, string wrongTip, string wrongSound) {
+    private bool AreAllItemCountsMatched(string puzzleId, string answer, string wrongTip, string wrongSound) {
         ButtonActions cacheMgr = Singleton<ButtonActions>.Instance;
-        List<PuzzleBtnCOData> list;
-        Singleton<ConfigRepository>.Instance.GetPuzzleButtonsByPuzzle(id_, out list);
-        foreach (PuzzleBtnCOData current in list) {
-            string key = PanelUtils.JoinWithUnderscore(current.PanelName, current.BtnName);
-            int num = cacheMgr.GetItemCount(key);
-            int rightValue = current.RightValue;
-            if (num != rightValue) {
+        List<PuzzleBtnCOData> buttons;
+        Singleton<ConfigRepository>.Instance.GetPuzzleButtonsByPuzzle(puzzleId, out buttons);
+        foreach (PuzzleBtnCOData btnData in buttons) {
+            string key = PanelUtils.JoinWithUnderscore(btnData.PanelName, btnData.BtnName);
+            int itemCount = cacheMgr.GetItemCount(key);
+            if (itemCount != btnData.RightValue) {
                 return false;
             }
         }

@@ -42,43 +42,43 @@ public class PuzzleManager : Singleton<PuzzleManager> {
     /// </summary>
     public void OnClick(Button button, BasePzlPanelCtrl panel, PuzzleBtnCOData btnData) {
         string puzzleId = btnData.PuzzleId;
-        PuzzleCOData puzzleCOData;
-        if (!Singleton<ConfigRepository>.Instance.TryGetPuzzle(puzzleId, out puzzleCOData)) {
+        PuzzleCOData puzzle;
+        if (!Singleton<ConfigRepository>.Instance.TryGetPuzzle(puzzleId, out puzzle)) {
             return;
         }
         Singleton<AudioManager>.Instance.PlaySe(btnData.BtnSe, null);
         btnData.ClickCount++;
-        string puzzleType = puzzleCOData.PuzzleType;
+        string puzzleType = puzzle.PuzzleType;
         if (puzzleType == "101") {
-            Singleton<ChainPuzzleHandler>.Instance.HandleChainClick(button, panel, puzzleCOData, btnData);
+            Singleton<ChainPuzzleHandler>.Instance.HandleChainClick(button, panel, puzzle, btnData);
             return;
         }
         if (puzzleType == "102") {
-            Singleton<SwapPuzzleHandler>.Instance.HandleSwapClick(button, panel, puzzleCOData, btnData);
+            Singleton<SwapPuzzleHandler>.Instance.HandleSwapClick(button, panel, puzzle, btnData);
             return;
         }
         if (puzzleType == "103") {
-            Singleton<SpinPuzzleHandler>.Instance.HandleSpinClick(button, panel, puzzleCOData, btnData);
+            Singleton<SpinPuzzleHandler>.Instance.HandleSpinClick(button, panel, puzzle, btnData);
             return;
         }
         if (puzzleType == "103-2") {
-            Singleton<RotatePuzzleHandler>.Instance.HandleRotateClick(button, panel, puzzleCOData, btnData);
+            Singleton<RotatePuzzleHandler>.Instance.HandleRotateClick(button, panel, puzzle, btnData);
             return;
         }
         if (puzzleType == "104") {
-            Singleton<SimplePuzzleHandler>.Instance.HandleSimpleClick(button, panel, puzzleCOData, btnData);
+            Singleton<SimplePuzzleHandler>.Instance.HandleSimpleClick(button, panel, puzzle, btnData);
             return;
         }
         if (puzzleType == "201") {
-            Singleton<CodePuzzleHandler>.Instance.HandleCodeClick(button, panel, puzzleCOData, btnData);
+            Singleton<CodePuzzleHandler>.Instance.HandleCodeClick(button, panel, puzzle, btnData);
             return;
         }
         if (puzzleType == "202") {
-            Singleton<OrderPuzzleHandler>.Instance.HandleOrderClick(button, panel, puzzleCOData, btnData);
+            Singleton<OrderPuzzleHandler>.Instance.HandleOrderClick(button, panel, puzzle, btnData);
             return;
         }
         if (puzzleType == "203") {
-            Singleton<GridPuzzleHandler>.Instance.HandleGridClick(button, panel, puzzleCOData, btnData);
+            Singleton<GridPuzzleHandler>.Instance.HandleGridClick(button, panel, puzzle, btnData);
             return;
         }
     }
@@ -86,19 +86,19 @@ public class PuzzleManager : Singleton<PuzzleManager> {
     /// <summary>
     /// Adds 1 to a missing key instead of throwing, so the first call stores 1.
     /// </summary>
-    private void IncrementCounter(string data) {
-        if (!this.counters.ContainsKey(data)) {
-            this.counters[data] = 1;
+    private void IncrementCounter(string key) {
+        if (!this.counters.ContainsKey(key)) {
+            this.counters[key] = 1;
             return;
         }
-        this.counters[data] = this.counters[data] + 1;
+        this.counters[key] = this.counters[key] + 1;
     }
 
     /// <summary>
     /// Throws for a key that was never incremented.
     /// </summary>
-    private int GetCounter(string data) {
-        return this.counters[data];
+    private int GetCounter(string key) {
+        return this.counters[key];
     }
 
     public void SetState(string key, int value) {
@@ -110,12 +110,12 @@ public class PuzzleManager : Singleton<PuzzleManager> {
     /// throw.
     /// </summary>
     public int GetOrInitState(string key, int defVal) {
-        int num;
-        if (!this.states.TryGetValue(key, out num)) {
+        int value;
+        if (!this.states.TryGetValue(key, out value)) {
             this.states[key] = defVal;
-            num = defVal;
+            value = defVal;
         }
-        return num;
+        return value;
     }
 
     /// <summary>
@@ -139,14 +139,13 @@ public class PuzzleManager : Singleton<PuzzleManager> {
         if (!puzzle.KeepOpen) {
             panel.CloseBase();
         }
-        string puzzleId = puzzle.Id;
-        string[] array = puzzle.RightBehaviors.Split('|');
+        string[] behaviors = puzzle.RightBehaviors.Split('|');
         // When the behavior count differs from PhaseNum nothing more runs, so the phase does not
         // advance and the puzzle is not marked solved, though the tip has already shown.
-        if (puzzle.PhaseNum != array.Length) {
+        if (puzzle.PhaseNum != behaviors.Length) {
             return;
         }
-        string behavior = array[phase - 1];
+        string behavior = behaviors[phase - 1];
         Singleton<MonoLizer>.Instance.StartRoutine(this.PlayPhaseRoutine(button, panel, behavior));
         // Only the last phase finishes the puzzle; earlier phases only move CurrPhase on.
         if (phase < puzzle.PhaseNum) {
@@ -154,7 +153,7 @@ public class PuzzleManager : Singleton<PuzzleManager> {
             return;
         }
         PuzzleUtil.InitPzlStepButton(panel, puzzle.Id);
-        GameData2.AddSolvedPuzzle(puzzleId);
+        GameData2.AddSolvedPuzzle(puzzle.Id);
     }
 
 
@@ -167,11 +166,11 @@ public class PuzzleManager : Singleton<PuzzleManager> {
         if (string.IsNullOrEmpty(puzzle.WrongBehavior)) {
             return;
         }
-        string[] array = puzzle.WrongBehavior.Split('|');
-        if (puzzle.PhaseNum != array.Length) {
+        string[] behaviors = puzzle.WrongBehavior.Split('|');
+        if (puzzle.PhaseNum != behaviors.Length) {
             return;
         }
-        string behavior = array[phase - 1];
+        string behavior = behaviors[phase - 1];
         Singleton<MonoLizer>.Instance.StartRoutine(this.PlayPhaseRoutine(button, panel, behavior));
         if (phase < puzzle.PhaseNum) {
             puzzle.CurrPhase++;
@@ -183,13 +182,12 @@ public class PuzzleManager : Singleton<PuzzleManager> {
     /// button's state equals its RightValue, with untouched buttons taken at InitValue.
     /// </summary>
     public bool AreAllBtnsMatched(string puzzleId, string answer, string wrongTip, string wrongSound) {
-        List<PuzzleBtnCOData> list;
-        Singleton<ConfigRepository>.Instance.GetPuzzleButtonsByPuzzle(puzzleId, out list);
-        foreach (PuzzleBtnCOData current in list) {
-            string key = PanelUtils.JoinWithUnderscore(current.PanelName, current.BtnName);
-            int num = this.GetOrInitState(key, current.InitValue);
-            int rightValue = current.RightValue;
-            if (num != rightValue) {
+        List<PuzzleBtnCOData> buttons;
+        Singleton<ConfigRepository>.Instance.GetPuzzleButtonsByPuzzle(puzzleId, out buttons);
+        foreach (PuzzleBtnCOData btnData in buttons) {
+            string key = PanelUtils.JoinWithUnderscore(btnData.PanelName, btnData.BtnName);
+            int state = this.GetOrInitState(key, btnData.InitValue);
+            if (state != btnData.RightValue) {
                 return false;
             }
         }
@@ -199,14 +197,14 @@ public class PuzzleManager : Singleton<PuzzleManager> {
     /// <summary>
     /// The sound waits one frame after the tip is shown.
     /// </summary>
-    public void ShowTip(string msg_, string argText_) {
-        Singleton<PanelManager>.Instance.GetPanelOf<TipPanelCtrl>(PanelLayer.Message).ShowTip(msg_);
-        Singleton<MonoLizer>.Instance.StartRoutine(this.PlaySoundNextFrame(argText_));
+    public void ShowTip(string tip, string sound) {
+        Singleton<PanelManager>.Instance.GetPanelOf<TipPanelCtrl>(PanelLayer.Message).ShowTip(tip);
+        Singleton<MonoLizer>.Instance.StartRoutine(this.PlaySoundNextFrame(sound));
     }
 
-    private IEnumerator PlaySoundNextFrame(string text) {
+    private IEnumerator PlaySoundNextFrame(string sound) {
         yield return null;
-        Singleton<AudioManager>.Instance.PlaySe(text, null);
+        Singleton<AudioManager>.Instance.PlaySe(sound, null);
     }
 
     public void ResetInputSequence() {
@@ -219,42 +217,41 @@ public class PuzzleManager : Singleton<PuzzleManager> {
     /// every step has finished.
     /// </summary>
     public IEnumerator PlayPhaseRoutine(Button button, ProjBasePanelCtrl panel, string behavior) {
-        string[] strings = behavior.Split(new Char[]{'-'});
-        if (behavior.Contains('+'.ToString())) {
-            strings = behavior.Split(new Char[]{'+'});
+        string[] steps = behavior.Split(new Char[]{'-'});
+        if (behavior.Contains("+")) {
+            steps = behavior.Split(new Char[]{'+'});
         }
         FlagState.SetFlags(2);
-        for (int i = 0; i < strings.Length; i++) {
-            string arg = strings[i];
-            yield return Singleton<ButtonActions>.Instance.ExecuteSingleActionRoutine(button, panel, arg);
+        for (int i = 0; i < steps.Length; i++) {
+            yield return Singleton<ButtonActions>.Instance.ExecuteSingleActionRoutine(button, panel, steps[i]);
         }
         FlagState.Clear(2);
     }
 
-    public IPuzzleHandler GetPuzzleHandler(string action_) {
+    public IPuzzleHandler GetPuzzleHandler(string puzzleType) {
         IPuzzleHandler result = null;
-        if (action_ == "101") {
+        if (puzzleType == "101") {
             result = Singleton<ChainPuzzleHandler>.Instance;
         }
-        else if (action_ == "102") {
+        else if (puzzleType == "102") {
             result = Singleton<SwapPuzzleHandler>.Instance;
         }
-        else if (action_ == "103") {
+        else if (puzzleType == "103") {
             result = Singleton<SpinPuzzleHandler>.Instance;
         }
-        else if (action_ == "104") {
+        else if (puzzleType == "104") {
             result = Singleton<SimplePuzzleHandler>.Instance;
         }
-        else if (action_ == "103-2") {
+        else if (puzzleType == "103-2") {
             result = Singleton<RotatePuzzleHandler>.Instance;
         }
-        else if (action_ == "201") {
+        else if (puzzleType == "201") {
             result = Singleton<CodePuzzleHandler>.Instance;
         }
-        else if (action_ == "202") {
+        else if (puzzleType == "202") {
             result = Singleton<OrderPuzzleHandler>.Instance;
         }
-        else if (action_ == "203") {
+        else if (puzzleType == "203") {
             result = Singleton<GridPuzzleHandler>.Instance;
         }
         return result;
@@ -265,12 +262,12 @@ public class PuzzleManager : Singleton<PuzzleManager> {
     /// Runs the success behavior of the last phase directly, with no button, bypassing any answer
     /// check.
     /// </summary>
-    public void ProcessPuzzleById(string id_, BasePzlPanelCtrl panel) {
-        PuzzleCOData puzzleCOData;
-        if (!Singleton<ConfigRepository>.Instance.TryGetPuzzle(id_, out puzzleCOData)) {
+    public void ProcessPuzzleById(string puzzleId, BasePzlPanelCtrl panel) {
+        PuzzleCOData puzzle;
+        if (!Singleton<ConfigRepository>.Instance.TryGetPuzzle(puzzleId, out puzzle)) {
             return;
         }
-        this.ProcessPhaseWithCheck(puzzleCOData.PhaseNum, null, panel, puzzleCOData);
+        this.ProcessPhaseWithCheck(puzzle.PhaseNum, null, panel, puzzle);
     }
 
 

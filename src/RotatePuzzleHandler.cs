@@ -212,8 +212,9 @@ public class RotatePuzzleHandler : Singleton<RotatePuzzleHandler>, IPuzzleHandle
     /// loop for all later buttons.
     /// </summary>
     public void CacheSlotPositions(BasePzlPanelCtrl panel) {
+        string panelName = panel.name;
         List<PuzzleBtnCOData> buttons;
-        Singleton<ConfigRepository>.Instance.GetPuzzleButtonsByPuzzle(panel.name, out buttons);
+        Singleton<ConfigRepository>.Instance.GetPuzzleButtonsByPuzzle(panelName, out buttons);
         foreach (PuzzleBtnCOData btnData in buttons) {
             Transform viewTransform = panel.FindCached<Transform>(btnData.ViewObj);
             if (!viewTransform) {

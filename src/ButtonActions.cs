@@ -175,8 +175,8 @@ public class ButtonActions : Singleton<ButtonActions>
     {
         // Prefixes are tested in order, so "ShowText" and "PopupPanel" must be matched before the
         // shorter "Show". When no flag is set, the response data supplies targets and the inline
-        // text overrides them. Inside an action list, flag 1 is set and only the inline text is
-        // used.
+        // text overrides them. Inside an action list, InActionList is set and only the inline text
+        // is used.
         string btnName;
 
         if (btn)
@@ -368,14 +368,14 @@ public class ButtonActions : Singleton<ButtonActions>
             yield break;
 
         string[] actions = inner.Split(new char[] { ',' });
-        // Flag 1 makes each listed action ignore the response data. It is cleared once the whole
-        // list has finished.
-        FlagState.SetFlags(1);
+        // InActionList makes each listed action ignore the response data. It is cleared once the
+        // whole list has finished.
+        FlagState.SetFlags(FlagState.InActionList);
         for (int i = 0; i < actions.Length; i++)
         {
             yield return ExecuteSingleActionRoutine(btn, parent, actions[i]);
         }
-        FlagState.Clear(1);
+        FlagState.Clear(FlagState.InActionList);
     }
 
     /// <summary>

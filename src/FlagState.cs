@@ -3,15 +3,15 @@ using UnityEngine.UI;
 using DG.Tweening;
 
 /// <summary>
-/// Static bit set shared by all callers; bit 1 is FlagOne and bit 2 is FlagTwo, so both can be on
-/// together, giving 3.
+/// Static bit set shared by all callers; bit 1 is InActionList and bit 2 is InPuzzlePhase, so both
+/// can be on together, giving 3.
 /// </summary>
 public class FlagState
 {
-    private static int flags = 0;
+    private static int flags = NoFlags;
     public const int NoFlags = 0;
-    public const int FlagOne = 1;
-    public const int FlagTwo = 2;
+    public const int InActionList = 1;
+    public const int InPuzzlePhase = 2;
 
 
     public static void SetFlags(int flag)
@@ -28,21 +28,21 @@ public class FlagState
     {
         get
         {
-            return flags == 0;
+            return flags == NoFlags;
         }
     }
-    public static bool IsFlagTwoSet
+    public static bool IsInPuzzlePhase
     {
         get
         {
-            return (flags & 2) == 2;
+            return (flags & InPuzzlePhase) == InPuzzlePhase;
         }
     }
-    public static bool IsFlagOneSet
+    public static bool IsInActionList
     {
         get
         {
-            return (flags & 1) == 1;
+            return (flags & InActionList) == InActionList;
         }
     }
 }

@@ -213,19 +213,19 @@ public class PuzzleManager : Singleton<PuzzleManager> {
 
     /// <summary>
     /// Steps are split on '-', unless the text holds '+', in which case '+' alone separates them,
-    /// so the two separators cannot be mixed. Flag 2 is set for the whole run and cleared only when
-    /// every step has finished.
+    /// so the two separators cannot be mixed. InPuzzlePhase is set for the whole run and cleared only
+    /// when every step has finished.
     /// </summary>
     public IEnumerator PlayPhaseRoutine(Button button, ProjBasePanelCtrl panel, string behavior) {
         string[] steps = behavior.Split(new Char[]{'-'});
         if (behavior.Contains("+")) {
             steps = behavior.Split(new Char[]{'+'});
         }
-        FlagState.SetFlags(2);
+        FlagState.SetFlags(FlagState.InPuzzlePhase);
         for (int i = 0; i < steps.Length; i++) {
             yield return Singleton<ButtonActions>.Instance.ExecuteSingleActionRoutine(button, panel, steps[i]);
         }
-        FlagState.Clear(2);
+        FlagState.Clear(FlagState.InPuzzlePhase);
     }
 
     public IPuzzleHandler GetPuzzleHandler(string puzzleType) {
